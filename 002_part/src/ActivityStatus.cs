@@ -1,0 +1,6 @@
+public enum ActivityStatus
+{
+    开启= 0,
+    未开启=1,
+    已过期 = 2
+}

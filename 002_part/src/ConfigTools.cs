@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ConfigTools  {
+
+    /// <summary>
+    /// Parses a comma-separated list such as "1,2,3" into {1,2,3}. int.Parse throws on an empty or
+    /// non-numeric entry, so an empty string throws too.
+    /// </summary>
+    public static void StrToIntArry(string data, ref int[] res)
+    {
+        string[] tmp = data.Split(',');
+        res = new int[tmp.Length];
+        for (int i = 0; i < tmp.Length; i++)
+        {
+            res[i] = int.Parse(tmp[i]);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public enum  EnterGifType
+{
+    fight = 1,
+    family=2
+}

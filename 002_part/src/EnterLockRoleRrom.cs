@@ -1,0 +1,5 @@
+public enum EnterLockRoleRrom
+{ 
+level=1,
+normal=2
+}

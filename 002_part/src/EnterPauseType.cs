@@ -1,0 +1,5 @@
+public enum EnterPauseType
+{
+    PauseSuccess=1,
+    PauseFail=2
+}

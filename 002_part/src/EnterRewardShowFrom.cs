@@ -1,0 +1,5 @@
+public enum EnterRewardShowFrom
+{
+    normal=1,
+    resultPanel=2
+}

@@ -1,0 +1,6 @@
+  public enum GameModel
+  {
+      NormalType = 1,
+      LevelModel =2,
+      活动=3
+  }

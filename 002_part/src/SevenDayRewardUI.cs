@@ -1,0 +1,71 @@
+using UnityEngine;
+using Union.UI;
+
+public class SevenDayRewardUI : MonoBehaviour {
+	public const string Name = "DailyLoginPanel";
+	public static SevenDayRewardUI self;
+	
+	/// <summary>
+	/// Reward for each day of the streak; day 7 and later always give 2000.
+	/// </summary>
+	int[] coinNum = new int[]{100, 200, 400, 600, 800, 1000, 2000};
+	public UnityEngine.GameObject[] items;
+	public UILabel coinNumLabel;
+	
+	private int loginDay = 1;
+	private bool isGet = true;
+	
+	void Awake () {
+		self = this;
+	}
+	
+	void OnEnable()
+	{
+		Show();	
+	}
+	
+	public void Show()
+	{
+		getLoginDay();
+		if (isGet){
+			return;
+		}
+		coinNumLabel.text = "x" + coinNum[loginDay - 1];
+	}
+	
+	public void OnSure()
+	{
+		// Caps the streak at 7 so the index stays within coinNum.
+		if (loginDay >= 7) loginDay = 7;
+		PlayerPrefs.SetString("loginDay", MD5Code.Encode(System.DateTime.Now.Day + "_" + loginDay + "_1"));
+		PlayerPrefs.Save();
+		UIManager.instance.HidePanel(Name, false);
+		ItemManager.instance.AddItem(ItemID.Coin, coinNum[loginDay - 1]);
+		UIManager.instance.showAlertTip("获得" + coinNum [loginDay - 1] + "金币");
+	}
+	
+	private void getLoginDay()
+	{
+		// The saved value holds day of month, streak day and a claimed flag; with nothing saved
+		// the default gives streak 1 and no claim.
+		string deCodeStr = MD5Code.Decode(PlayerPrefs.GetString("loginDay", MD5Code.Encode("-1_0_0")));
+		string[] arr = deCodeStr.Split("_"[0]);
+		loginDay = int.Parse(arr[1]);
+		// Only the day of month is compared, so any other day, even after a long gap, extends the
+		// streak rather than resetting it.
+		if (int.Parse(arr[0]) != System.DateTime.Now.Day)
+		{
+			isGet = false;
+			loginDay ++;
+		}else
+		{
+			if (int.Parse(arr[2]) == 0)
+				isGet = false;
+		}
+		if (loginDay >= 7) loginDay = 7;
+	}
+	
+	public void onGotNextModel(string id, GameObject obj){
+		Destroy (obj);		
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using Union.UI;
+
+public class SkipCGUI : MonoBehaviour
+{
+	public void SkipCG()
+	{
+		// Ends the cutscene through the interface's mInf object.
+		BRAREDORInterface.instance.mInf.overCg();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UISpriteTools  {
+
+    public static string GetQualitySprite(int quality)
+    {
+        return null;
+    }
+}
