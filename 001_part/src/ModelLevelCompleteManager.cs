@@ -150,7 +150,7 @@ public class ModelLevelCompleteManager
             }
             for (int i = completeMessages.Count;i<ModelLevelManager.instance.getLevelNumber(); i++)
             {
-                completeMessages.Add(new ModelLevelCompleteMessage(i, false));
+                completeMessages.Add(new ModelLevelCompleteMessage(i + 1, false));
             }
 
         }

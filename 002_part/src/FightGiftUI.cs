@@ -102,6 +102,7 @@ public class FightGiftUI : MonoBehaviour {
 			bool lresult = ItemManager.instance.UseItem(curPrice.itemId,curPrice.payNum);
 			if(lresult)
 			{
+				ItemManager.instance.AddItem((int)ItemID.Item_Buy_Shield, 2);
 				BuyFightGitResult(lresult,-1,-1);
 			}
             else

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using GameData;
-using GameEvent;
 
 /// <summary>
 /// Pet selection screen: cycles through five pets (ids 0 to 4), shows each one's skill, level and
@@ -466,7 +465,7 @@ public class PetChooseUI : MonoBehaviour
         UIManager.instance.ShowPanel("StorePanel", 0);
     }
 
-    public void OnItemCoutEvent(System.Object sender, GameEvent.GameEvent evt)
+    public void OnItemCoutEvent(System.Object sender, GameEvent evt)
     {
         ItemCountChangeEvent e = (ItemCountChangeEvent)evt;
         int itemId = (int)e.itemId;
@@ -494,7 +493,7 @@ public class PetChooseUI : MonoBehaviour
 
 
     }
-    public void OnPetUpgradeEvent(System.Object sender, GameEvent.GameEvent evt)
+    public void OnPetUpgradeEvent(System.Object sender, GameEvent evt)
     {
         if (sceneCtrl == null)
         {

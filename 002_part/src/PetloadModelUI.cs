@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameEvent;
 
 /// <summary>
 /// Offers to download every missing pet model; on completion it marks the pet atlas as loaded and

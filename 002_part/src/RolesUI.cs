@@ -2,6 +2,7 @@ using UnityEngine;
 using Union.UI;
 using System.Collections.Generic;
 using System;
+using BRAREDORInterface = LTUIInterface;
 
 /// <summary>
 /// Selection screen for role items; role ids run from 100 to 100 + RolesNum - 1, and the scene

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Union.UI;
+using BRAREDORInterface = LTUIInterface;
 
 public class SkipCGUI : MonoBehaviour
 {

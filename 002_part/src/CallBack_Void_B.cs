@@ -1,0 +1,1 @@
+public delegate void CallBack_Void_B(bool result);

@@ -1,0 +1,8 @@
+public class OnlineRewardData
+{
+    public int id;
+    public int onlineTime;
+    public int itemId;
+    public int num;
+    public int priceID;
+}

@@ -1,0 +1,10 @@
+public enum PageType
+{
+    Upgrade,
+    Store,
+    Equip,
+    Weapon,
+    RoleProperty,
+    Electric,
+    EquipGift
+}

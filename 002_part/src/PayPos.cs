@@ -1,0 +1,21 @@
+public enum PayPos
+{
+    PAY_POS,
+    EquipGift,
+    FightGift,
+    EquipUI,
+    AutomanFamilyGift,
+    ContinueGame,
+    WeaponPropPanel,
+    SPT_ChoosePet,
+    GIFT_New_Player_Gif,
+    ROWING_SCENE,
+    GIFT_Prop,
+    GAME_OVER_PAY,
+    RolesUI_BuyMyself,
+    StarGift2,
+    换一批,
+    ROLE_UPGRADE_UI,
+    Upgrade_Weapon,
+    Buy_XPStone
+}

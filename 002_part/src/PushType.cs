@@ -1,0 +1,11 @@
+public enum PushType
+{
+    buyRole,
+    upgradeRole,
+    buyEquipment,
+    upgradeEquipment,
+    upgradeWeapon,
+    levelDgeree,
+    vipUpgrade,
+    roleProperty
+}

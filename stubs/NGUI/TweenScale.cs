@@ -1,0 +1,27 @@
+// Stand-in for NGUI: TweenScale, moves the local scale from -> to.
+using UnityEngine;
+
+public class TweenScale : UITweener
+{
+    public Vector3 from = new Vector3(1f, 1f, 1f);
+    public Vector3 to = new Vector3(1f, 1f, 1f);
+
+    public Vector3 value
+    {
+        get { return transform.localScale; }
+        set { transform.localScale = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        value = from * (1f - factor) + to * factor;
+    }
+
+    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
+    {
+        TweenScale comp = Begin<TweenScale>(go, duration);
+        comp.from = comp.value;
+        comp.to = scale;
+        return Finish(comp, duration);
+    }
+}

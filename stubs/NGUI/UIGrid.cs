@@ -1,0 +1,38 @@
+// Stand-in for NGUI: UIGrid, lays out its active children in cells.
+using UnityEngine;
+
+public class UIGrid : MonoBehaviour
+{
+    public enum Arrangement { Horizontal, Vertical }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
+    public int maxPerLine;
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+
+    public bool repositionNow { set { if (value) enabled = true; } }
+
+    protected void Start() { Reposition(); enabled = false; }
+
+    protected void Update() { Reposition(); enabled = false; }
+
+    public void Reposition()
+    {
+        int x = 0, y = 0;
+        Transform t = transform;
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Transform c = t.GetChild(i);
+            if (!c.gameObject.activeSelf) continue;
+            float z = c.localPosition.z;
+            c.localPosition = arrangement == Arrangement.Horizontal
+                ? new Vector3(cellWidth * x, -cellHeight * y, z)
+                : new Vector3(cellWidth * y, -cellHeight * x, z);
+            if (++x >= maxPerLine && maxPerLine > 0)
+            {
+                x = 0;
+                ++y;
+            }
+        }
+    }
+}

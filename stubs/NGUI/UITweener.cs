@@ -1,0 +1,113 @@
+// Stand-in for NGUI: UITweener, the base of the tweens; moves its value each frame and then calls its finish.
+using System.Collections.Generic;
+using UnityEngine;
+
+public abstract class UITweener : MonoBehaviour
+{
+    public enum Style { Once, Loop, PingPong }
+
+    public Style style = Style.Once;
+    public bool ignoreTimeScale = true;
+    public float delay;
+    public float duration = 1f;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
+    // NGUI's legacy finish message; the stand-in sends it to its own object when no receiver is set.
+    public GameObject eventReceiver;
+    public string callWhenFinished;
+
+    bool mStarted;
+    float mStartTime;
+    float mDir = 1f;
+    float mFactor;
+
+    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
+
+    float amountPerDelta { get { return (duration > 0f ? 1f / duration : 1000f) * mDir; } }
+
+    protected void Update()
+    {
+        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
+        if (!mStarted)
+        {
+            mStarted = true;
+            mStartTime = time + delay;
+        }
+        if (time < mStartTime) return;
+        mFactor += amountPerDelta * delta;
+        if (style == Style.Loop)
+        {
+            if (mFactor > 1f) mFactor -= (float)System.Math.Floor(mFactor);
+        }
+        else if (style == Style.PingPong)
+        {
+            if (mFactor > 1f) { mFactor = 1f - (mFactor - (float)System.Math.Floor(mFactor)); mDir = -mDir; }
+            else if (mFactor < 0f) { mFactor = -mFactor; mFactor -= (float)System.Math.Floor(mFactor); mDir = -mDir; }
+        }
+        if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
+        {
+            mFactor = Mathf.Clamp01(mFactor);
+            Sample(mFactor, true);
+            enabled = false;
+            EventDelegate.Execute(onFinished);
+            if (!string.IsNullOrEmpty(callWhenFinished))
+                (eventReceiver != null ? eventReceiver : gameObject).SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
+        }
+        else Sample(mFactor, false);
+    }
+
+    public void Sample(float factor, bool isFinished)
+    {
+        OnUpdate(Mathf.Clamp01(factor), isFinished);
+    }
+
+    protected abstract void OnUpdate(float factor, bool isFinished);
+
+    public void Play(bool forward)
+    {
+        mDir = forward ? 1f : -1f;
+        if (!enabled)
+        {
+            enabled = true;
+            mStarted = false;
+        }
+        Update();
+    }
+
+    public void PlayForward() { Play(true); }
+
+    public void PlayReverse() { Play(false); }
+
+    public void ResetToBeginning()
+    {
+        mStarted = false;
+        mFactor = mDir < 0f ? 1f : 0f;
+        Sample(mFactor, false);
+    }
+
+    public static T Begin<T>(GameObject go, float duration) where T : UITweener
+    {
+        T comp = go.GetComponent<T>();
+        if (comp == null) comp = go.AddComponent<T>();
+        comp.mStarted = false;
+        comp.duration = duration;
+        comp.mFactor = 0f;
+        comp.mDir = 1f;
+        comp.style = Style.Once;
+        comp.eventReceiver = null;
+        comp.callWhenFinished = null;
+        comp.enabled = true;
+        return comp;
+    }
+
+    // Shared tail of the Begin calls: a zero duration jumps to the end at once.
+    protected static T Finish<T>(T comp, float duration) where T : UITweener
+    {
+        if (duration <= 0f)
+        {
+            comp.Sample(1f, true);
+            comp.enabled = false;
+        }
+        return comp;
+    }
+}
