@@ -1,6 +1,6 @@
 using System;
 
-// Electric items got today, counted per tally id and restarted each day.
+// Electric items got today, counted per tally id; a count from an earlier day reads as 0.
 public class ElectricManager
 {
     private static ElectricManager _instance;
@@ -13,21 +13,20 @@ public class ElectricManager
         }
     }
 
-    private const string DAY_KEY = "ElectricTodayDay";
+    private static string Today
+    {
+        get { return DateTime.Now.ToString("yyyyMMdd"); }
+    }
 
     public void AddTodayGetCount(int id, int num)
     {
-        PlayerUtils.Save("ElectricToday_" + id, GetTodayGetCount(id) + num);
+        int count = GetTodayGetCount(id) + num;
+        PlayerUtils.Save("ElectricDay_" + id, Today);
+        PlayerUtils.Save("ElectricToday_" + id, count);
     }
 
     public int GetTodayGetCount(int id)
     {
-        string today = DateTime.Now.ToString("yyyyMMdd");
-        if (PlayerUtils.GetString(DAY_KEY, "") != today)
-        {
-            for (int i = 7; i <= 11; i++) PlayerUtils.Save("ElectricToday_" + i, 0);
-            PlayerUtils.Save(DAY_KEY, today);
-        }
-        return PlayerUtils.GetInt("ElectricToday_" + id, 0);
+        return PlayerUtils.GetString("ElectricDay_" + id, "") == Today ? PlayerUtils.GetInt("ElectricToday_" + id, 0) : 0;
     }
 }

@@ -30,8 +30,10 @@ public class EquipmentManager
         return equips.Find(e => e.itemID == id);
     }
 
+    // callers pass a role id (100..) or, from the run (I_ROLE_ID), the role index
     public int GetEquipidByRole(int roleId)
     {
+        if (roleId < 100) roleId += 100;
         return equips.Find(e => Array.IndexOf(e.roles, roleId) >= 0).itemID;
     }
 

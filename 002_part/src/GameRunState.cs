@@ -160,7 +160,7 @@ public class GameRunState : MonoBehaviour
     {
         coins += n;
         GameDataManager.setVal(G_DataType.I_COLLECT_COIN, coins);
-        GameEventDispatcher.dispatcherEvent(G_CollectionCoinEvent.EVENT_TYPE, new G_CollectionCoinEvent(n));
+        GameEventDispatcher.dispatcherEvent(G_CollectionCoinEvent.EVENT_TYPE, new G_CollectionCoinEvent());
     }
 
     public void KillMonster(bool isShoot)
@@ -199,6 +199,8 @@ public class GameRunState : MonoBehaviour
         {
             state = State.Over;
             UIManager.instance.ShowPanel("ResurrectPanel", UIManager.instance.GetTopPanelZ() + 10);
+            if (LTUIInterface.instance.gameModel == GameModel.LevelModel)
+                ModelLevelManager.instance.levelInterface.SetResurrectMessage(new ChallengeFailedResultMessage { targetPoint = score });
         }
     }
 

@@ -87,24 +87,11 @@ public class LTUIInterface
     // ---- scenes
     public void GotoGameScene()
     {
-        if (UIManager.instance.GetPanel(RolesUI.Name) != null)
-            UIManager.instance.HidePanel(RolesUI.Name, false);
-        StartRun();
-    }
-
-    public void GoToLevelModelScene()
-    {
-        gameModel = GameModel.LevelModel;
-        IsTowerTutorial = ModelLevelManager.instance.CurLevelID == 1 && ModelLevelCompleteManager.instance.GetStarNum(1) == 0;
-        if (UIManager.instance.GetPanel(RolesUI.Name) != null)
-            UIManager.instance.HidePanel(RolesUI.Name, false);
-        StartRun();
-        UIManager.instance.ShowPanel(UI_ModelLevelGamePanel.Name, 0);
-        UI_ModelLevelGamePanel.instance.ResetValue();
-    }
-
-    void StartRun()
-    {
+        foreach (string menu in new[] { RolesUI.Name, MainUI.Name })
+            if (UIManager.instance.GetPanel(menu) != null)
+                UIManager.instance.HidePanel(menu, false);
+        // level 1 teaches the tower fight until it has been passed once
+        IsTowerTutorial = gameModel == GameModel.LevelModel && ModelLevelManager.instance.CurLevelID == 1 && ModelLevelCompleteManager.instance.GetStarNum(1) == 0;
         TowerPropBuyCount = 0;
         int roleId = GameDataManager.getCurrentRoleId();
         GameDataManager.setVal(G_DataType.I_ROLE_ID, roleId - 100);
@@ -112,6 +99,14 @@ public class LTUIInterface
         UIManager.instance.ShowPanel("GameRunPanel", 0);
         if (mInf.state == GameRunState.State.Cg)
             UIManager.instance.ShowPanel("SkipCGPanel", 0);
+    }
+
+    public void GoToLevelModelScene()
+    {
+        gameModel = GameModel.LevelModel;
+        GotoGameScene();
+        UIManager.instance.ShowPanel(UI_ModelLevelGamePanel.Name, 0);
+        UI_ModelLevelGamePanel.instance.ResetValue();
     }
 
     public void GotoMenuScene(CallBack_Void callBack)

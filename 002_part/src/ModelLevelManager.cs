@@ -109,10 +109,6 @@ public class ModelLevelManager
             m.vipRewardNum = GetVipReward(lv.rewardNum);
             ItemManager.instance.AddItem(m.rewardItemId, m.rewardNum + m.vipRewardNum);
         }
-        else
-        {
-            levelInterface.ChallengeZeroStar();
-        }
         levelInterface.PlayGameResultVoice(win);
         levelInterface.SendGameOverLog(win);
         return m;

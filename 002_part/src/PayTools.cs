@@ -2,10 +2,11 @@ using UnityEngine;
 
 public class PayTools
 {
-    // Coin before diamond before money; then fragments; price id 0 (or an empty row) is free.
+    // Coin before diamond before money; then fragments; price id 0 (or an empty row) is free: 0 coins.
     public static PayPrice GetPrice(int id)
     {
         PayPrice price = new PayPrice();
+        price.itemId = (int)ItemID.Coin;
         PayConfigItem config = PayConfigManager.getPayConfig(id);
         if (config == null)
         {
@@ -14,7 +15,6 @@ public class PayTools
         }
         if (config.priceInCoin > 0)
         {
-            price.itemId = (int)ItemID.Coin;
             price.payNum = config.priceInCoin;
         }
         else if (config.priceInDiamond > 0)
@@ -32,10 +32,6 @@ public class PayTools
         {
             price.itemId = config.buyInFragmentId;
             price.payNum = config.priceInFragment;
-        }
-        else
-        {
-            price.itemId = (int)ItemID.Coin;
         }
         price.lessBuyNum = config.priceInLess > 0 ? config.priceInLess : Shortfall(price.itemId, price.payNum);
         return price;

@@ -47,9 +47,9 @@ public class RoleManager
         return roles.TrueForAll(r => IsRoleUnlock(r.id));
     }
 
-    // a new copy of the role's model (Resources/Models/Role<id>)
+    // a new copy of the role's model (Resources/Models/Role/Role_<id>)
     public GameObject getRoleModel(int roleId)
     {
-        return Object.Instantiate(Resources.Load<GameObject>("Models/Role" + roleId)) as GameObject;
+        return Object.Instantiate(Resources.Load<GameObject>("Models/Role/Role_" + roleId)) as GameObject;
     }
 }

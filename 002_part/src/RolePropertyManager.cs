@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// per-role properties (config/roles_property.json); the selected role's level and experience
+// per-role properties (config/roles_property.json, experience per level in roles_level.json); the selected role's level and experience
 public class RolePropertyManager
 {
     public static RolePropertyManager instance;
@@ -9,7 +9,10 @@ public class RolePropertyManager
 
     public RolePropertyManager()
     {
+        List<RolePropertyConfig.LevelProperty> levels = new List<RolePropertyConfig.LevelProperty>();
         FileUtil.loadConfig("roles_property", ref configs, null);
+        FileUtil.loadConfig("roles_level", ref levels, null);
+        foreach (RolePropertyConfig c in configs) c.levels = levels;
     }
 
     public RolePropertyConfig GetRoleProperty(int roleId)

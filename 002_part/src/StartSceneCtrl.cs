@@ -27,6 +27,8 @@ public class StartSceneCtrl : MonoBehaviour
         ItemManager.instance = new ItemManager();
         MusicManager.instance = new MusicManager();
         // managers
+        PetManager.instance = new PetManager(); PetModelManager.instance = new PetModelManager(); PetRewardManager.instance = new PetRewardManager();
+        gameObject.AddComponent<AldeniaManager>(); RankManager.instance = new RankManager(); UIActivityManager.Instance = new UIActivityManager();
         EquipmentManager.instance = new EquipmentManager(); UIWeaponManager.instance = new UIWeaponManager();
         RoleManager.instance = new RoleManager(); RolePropertyManager.instance = new RolePropertyManager(); UITaskManager.instance = new UITaskManager();
         PaymentManager.instance = new PaymentManager();

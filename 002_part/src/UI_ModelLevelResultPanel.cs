@@ -46,11 +46,11 @@ public class UI_ModelLevelResultPanel : MonoBehaviour
         VipManager.instance.OnUpgradeVip();
     }
 
-    // A won level goes back to the menu with the run's coins and items; a lost one was settled already.
+    // Keeps the run's coins and items: a won level back to the menu, a lost one through the zero-star settlement.
     public void OnBack()
     {
         UIManager.instance.HidePanel(Name, true);
         if (message.starNum > 0) ModelLevelManager.instance.levelInterface.GameOver();
-        else ModelLevelManager.instance.levelInterface.BackModelLevelListAndShow();
+        else ModelLevelManager.instance.levelInterface.ChallengeZeroStar();
     }
 }

@@ -46,8 +46,6 @@ public class UI_ModelLevelShowPanel : MonoBehaviour
     public void OnStart()
     {
         UIManager.instance.HidePanel(Name, true);
-        UIManager.instance.ShowPanel(UI_ModelLevelGamePanel.Name, 0);
-        UI_ModelLevelGamePanel.instance.ResetValue();
         ModelLevelManager.instance.levelInterface.ResumeGame();
     }
 }

@@ -135,6 +135,7 @@ public class UpgradeMaxUI : MonoBehaviour
         // Only rebuilds the preview; below max level the panel stays open.
         if (i.Level < LTUIInterface.instance.GetRoleMaxLevel())
         {
+            PayTools.UpgradeMaxLevel(i.itemId, LTUIInterface.instance.GetRoleMaxLevel(), RoleManager.instance.getRoleAttr(i.itemId).oneKeyUpgradePrice);
             Flush();
         }
     }

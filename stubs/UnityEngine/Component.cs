@@ -23,6 +23,8 @@ public class Component : Object
     public T[] GetComponents<T>() => go.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+    public Component GetComponentInChildren(Type t) => go.GetComponentInChildren(t);
+    public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
     public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     public void SendMessage(string methodName) => go.SendMessage(methodName);
     public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);

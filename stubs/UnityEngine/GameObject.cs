@@ -143,6 +143,9 @@ public sealed class GameObject : Object
     {
         return Collect(typeof(T), true, includeInactive).ConvertAll(c => (T)(object)c).ToArray();
     }
+    public Component[] GetComponents(Type t) => Collect(t, false, false).ToArray();
+    public Component GetComponentInChildren(Type t) => Collect(t, true, false).Find(c => true);
+    public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => Collect(t, true, includeInactive).ToArray();
     public T GetComponentInParent<T>()
     {
         for (Transform t = _transform; !(t is null); t = t._parent)

@@ -214,6 +214,23 @@ internal static class Views
                     f.SetValue(o, a);
                 }
             }
+            else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && (IsRef(ft.GetGenericArguments()[0]) || Object.IsSerializableClass(ft.GetGenericArguments()[0])))
+            {
+                // a List binds like an array; [Serializable] elements bind inside each child
+                Transform node = Lookup(scope, f.Name, typeof(Transform)) as Transform;
+                Type et = ft.GetGenericArguments()[0];
+                if ((v == null || ((IList)v).Count == 0) && node != null)
+                {
+                    IList l = (IList)Activator.CreateInstance(ft);
+                    for (int i = 0; i < node.childCount; i++)
+                    {
+                        object e = IsRef(et) ? As(node.GetChild(i), et) : Activator.CreateInstance(et, true);
+                        if (!IsRef(et)) BindFields(e, node.GetChild(i), depth + 1);
+                        l.Add(e);
+                    }
+                    f.SetValue(o, l);
+                }
+            }
             else if (ft == typeof(AnimationCurve))
             {
                 if (v == null) f.SetValue(o, AnimationCurve.Linear(0f, 0f, 1f, 1f));

@@ -1,0 +1,5 @@
+public class AvatarItem
+{
+    public int id;
+    public string spriteName;
+}
