@@ -136,11 +136,11 @@ public static class Program
         try
         {
             if (type.IsEnum) value = Enum.Parse(type, text, true);
-            else if (type == typeof(GameObject) || type == typeof(Transform) || typeof(Component).IsAssignableFrom(type))
+            else if (typeof(UnityEngine.Object).IsAssignableFrom(type))
             {
                 GameObject go = panel != null ? panel.transform.Find(text)?.gameObject : GameObject.Find(text);
                 if (go == null) return false;
-                value = type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : (object)go.GetComponent(type);
+                value = type.IsAssignableFrom(typeof(GameObject)) ? go : type == typeof(Transform) ? go.transform : (object)go.GetComponent(type);
             }
             else value = Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
             return true;

@@ -20,7 +20,7 @@ public class FightGiftUI : MonoBehaviour {
     public GameObject labelWord;
 
 
-    void Awake()
+    void OnEnable()
     {
         instance = this;
     }

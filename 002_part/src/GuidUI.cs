@@ -122,6 +122,7 @@ public class GuidUI : MonoBehaviour {
         if (!show)
         {
             this.countOfShowTime++;
+            StopCoroutine("SlowTimeScale");
             spFinger.SetActive(false);
         }
         else

@@ -105,4 +105,20 @@ public class CoreTests
         Assert.Equal(ItemID.Magnet, got);
         Assert.Equal(1, ItemManager.instance.GetItem(ItemID.Magnet).Level);
     }
+
+    [Fact]
+    public void ZoomInOpensRolesAndZoomOutReturnsToMenu()
+    {
+        StartSceneCtrl start = TestGame.Start();
+        start.SendMessage("ZoomIn");
+        Assert.True(TestGame.IsOpen(RolesUI.Name));
+        Assert.False(TestGame.IsOpen(MainUI.Name));
+        start.SendMessage("LookOnPet");
+        Assert.Equal(StartSceneCtrl.View.Pet, start.view);
+        start.SendMessage("LookXiaoxinFromPet");
+        start.SendMessage("ZoomOut");
+        Assert.False(TestGame.IsOpen(RolesUI.Name));
+        Assert.True(TestGame.IsOpen(MainUI.Name));
+        Assert.Equal(StartSceneCtrl.View.Menu, start.view);
+    }
 }

@@ -118,6 +118,7 @@ public class PayTests
         Assert.Equal(230, TestGame.Count(ItemID.Diamond));
         Assert.Equal(2, TestGame.Count(ItemID.Item_Buy_Shield));
         Assert.Equal("护盾+2", TestGame.Alert());
+        FightGiftUI.instance.HidePanel();
 
         FightGiftUI.Show(EnterGifType.family);
         Host.RunFrames(1);
@@ -126,6 +127,7 @@ public class PayTests
         for (int id = 101; id < 100 + RoleManager.instance.GetRoleCount(); id++)
             Assert.True(ItemManager.instance.GetItem(id).Count > 0);
         Assert.Equal("恭喜你获得奥特曼大家庭", TestGame.Alert());
+        FightGiftUI.instance.HidePanel();
 
         ItemManager.instance.GetItem(ItemID.Item_Buy_Shield).price = 9022;
         FightGiftUI.Show(EnterGifType.fight);

@@ -135,7 +135,7 @@ public class RolesTests
     {
         Roles(100);
         string first = L("timeLabel");
-        Assert.StartsWith("59:", first);
+        Assert.Matches("^(59|60):[0-5][0-9]:[0-9][0-9]$", first);
         Thread.Sleep(30);
         Host.RunFrames(2);
         Assert.NotEqual(first, L("timeLabel"));
