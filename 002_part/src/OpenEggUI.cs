@@ -5,7 +5,7 @@ using UnityEngine;
 public class OpenEggUI : MonoBehaviour
 {
     public const string Name = "OpenEggPanel";
-    public const int EGG_PRICE_ID = 7300;
+    public const int EGG_PRICE_ID = 7250;
     static string[] statusTexts = { "可以开启", "可用碎片兑换", "碎片不足，需要购买" };
 
     public static OpenEggUI instance;

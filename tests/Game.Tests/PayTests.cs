@@ -156,17 +156,29 @@ public class PayTests
     }
 
     [Fact]
-    public void Help_Gif_AndBuyItemTip()
+    public void Help_ShowsSdkHelpText()
     {
         TestGame.Start();
         UIManager.instance.ShowPanel("HelpPanel");
         Host.RunFrames(1);
         Assert.Equal(PaymentManager.instance.paymentSdk.getHelp(), TestGame.Label("HelpPanel", "help"));
+        TestGame.Panel<HelpUI>("HelpPanel").OnClose();
+        Assert.False(TestGame.IsOpen("HelpPanel"));
+    }
 
+    [Fact]
+    public void GifPanel_Closes()
+    {
+        TestGame.Start();
         UIManager.instance.ShowPanel("GifPanel");
         TestGame.Panel<GifUI>("GifPanel").OnClose();
         Assert.False(TestGame.IsOpen("GifPanel"));
+    }
 
+    [Fact]
+    public void BuyItemTip_ShowsItemSpriteAndTip()
+    {
+        TestGame.Start();
         BuyItemTipUI.Show(2, "提示");
         Host.RunFrames(1);
         Assert.Equal("提示", TestGame.Label("BuyItemTipPanel", "tipInfo"));
