@@ -158,7 +158,9 @@ public class RunTests
         Host.RunFrames(30);
         Assert.True(Time.timeScale < 1);
         hud.UsePropSkill();
+        Host.RunFrames(10);
         Assert.Equal(1f, Time.timeScale);
+        Assert.False(hud.mGuidUI.spFinger.activeSelf);
     }
 
     [Fact]
@@ -237,6 +239,12 @@ public class RunTests
         Assert.Equal("gq_bossdianjihuang", click.GetComponent<UISprite>().spriteName);
         Host.RunFrames(30); click.Updata();
         Assert.False(click.isShow);
+
+        Hearts hearts = new GameObject("h").AddComponent<Hearts>();
+        for (int i = 1; i <= 3; i++) { GameObject h = new GameObject("heart" + i); h.AddComponent<UISprite>(); h.transform.parent = hearts.transform; }
+        hearts.UpdateHearts(2);
+        Assert.Equal("yx_xuetiaolanse", hearts.transform.Find("heart2").GetComponent<UISprite>().spriteName);
+        Assert.Equal("yx_xuetiaokongdi", hearts.transform.Find("heart3").GetComponent<UISprite>().spriteName);
 
         UIManager.instance.ShowPanel("UseGamePropsPanel");
         GameDataManager.setVal(G_DataType.Add_Distance_reduce_percent, 81f);

@@ -1,0 +1,14 @@
+using System;
+using Xunit;
+
+public class ConfigToolsTests
+{
+    [Fact]
+    public void StrToIntArryParsesCommaListsAndThrowsOnEmpty()
+    {
+        int[] res = null;
+        ConfigTools.StrToIntArry("1,2,30", ref res);
+        Assert.Equal(new[] { 1, 2, 30 }, res);
+        Assert.Throws<FormatException>(() => ConfigTools.StrToIntArry("", ref res));
+    }
+}
