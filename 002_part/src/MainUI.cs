@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The main menu panel with the 360 (qihu) login button.
+// The main menu panel with the qihu login button.
 public class MainUI : MonoBehaviour
 {
     public const string Name = "MainPanel";
