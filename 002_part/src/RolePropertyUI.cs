@@ -10,18 +10,17 @@ public class RolePropertyUI : MonoBehaviour
     public UILabel levelLabel;
     public UILabel fightLabel;
     int roleId;
+    int shownLevel;
 
     void Awake()
     {
         instance = this;
         GameEventDispatcher.addListener(UI_RolePropertyUpgradeEvent.EVENT_TYPE, OnPropertyUpgrade);
-        GameEventDispatcher.addListener(ItemCountChangeEvent.EVENT_TYPE, OnPropertyUpgrade);
     }
 
     void OnDestroy()
     {
         GameEventDispatcher.removeListener(UI_RolePropertyUpgradeEvent.EVENT_TYPE, OnPropertyUpgrade);
-        GameEventDispatcher.removeListener(ItemCountChangeEvent.EVENT_TYPE, OnPropertyUpgrade);
     }
 
     public static void Show(int roleId)
@@ -41,9 +40,17 @@ public class RolePropertyUI : MonoBehaviour
     void RefreshLabels()
     {
         RolePropertyConfig conf = RolePropertyManager.instance.GetRoleProperty(roleId);
+        shownLevel = conf.GetRoleLevel();
         nameLabel.text = ItemManager.instance.GetItem(roleId).name;
         levelLabel.text = "LV." + conf.GetRoleLevel();
         fightLabel.text = "" + conf.FightValue;
+    }
+
+    // a new role level (XP stones) unlocks and uncaps the items
+    void Update()
+    {
+        if (roleId > 0 && RolePropertyManager.instance.GetRoleProperty(roleId).GetRoleLevel() != shownLevel)
+            Refresh(roleId);
     }
 
     void OnPropertyUpgrade(object sender, GameEvent evt)
