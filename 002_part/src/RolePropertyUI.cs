@@ -15,12 +15,6 @@ public class RolePropertyUI : MonoBehaviour
     void Awake()
     {
         instance = this;
-        GameEventDispatcher.addListener(UI_RolePropertyUpgradeEvent.EVENT_TYPE, OnPropertyUpgrade);
-    }
-
-    void OnDestroy()
-    {
-        GameEventDispatcher.removeListener(UI_RolePropertyUpgradeEvent.EVENT_TYPE, OnPropertyUpgrade);
     }
 
     public static void Show(int roleId)
@@ -42,20 +36,17 @@ public class RolePropertyUI : MonoBehaviour
         RolePropertyConfig conf = RolePropertyManager.instance.GetRoleProperty(roleId);
         shownLevel = conf.GetRoleLevel();
         nameLabel.text = ItemManager.instance.GetItem(roleId).name;
-        levelLabel.text = "LV." + conf.GetRoleLevel();
+        levelLabel.text = "LV." + shownLevel;
         fightLabel.text = "" + conf.FightValue;
     }
 
-    // a new role level (XP stones) unlocks and uncaps the items
+    // a new role level (XP stones) unlocks and uncaps the items; fight value grows with each step
     void Update()
     {
-        if (roleId > 0 && RolePropertyManager.instance.GetRoleProperty(roleId).GetRoleLevel() != shownLevel)
+        if (RolePropertyManager.instance.GetRoleProperty(roleId).GetRoleLevel() != shownLevel)
             Refresh(roleId);
-    }
-
-    void OnPropertyUpgrade(object sender, GameEvent evt)
-    {
-        if (gameObject.activeSelf) RefreshLabels();
+        else
+            RefreshLabels();
     }
 
     public void OnAddExperience()
