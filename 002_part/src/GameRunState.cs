@@ -94,7 +94,6 @@ public class GameRunState : MonoBehaviour
         return false;
     }
 
-    public bool IsMagnetOn() { return state != State.None && Time.time < magnetEnd; }
     public bool IsShieldOn() { return state != State.None && Time.time < shieldEnd; }
 
     // The equipment skill (type 4) keeps the role safe for a moment; cd gets the equipment's cooldown.

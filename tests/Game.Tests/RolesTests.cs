@@ -108,6 +108,28 @@ public class RolesTests
     }
 
     [Fact]
+    public void StartGameGoesByMode()
+    {
+        RolesUI ui = Roles(100);
+        LTUIInterface.instance.HasChooseDifficult = true;
+        LTUIInterface.instance.gameModel = GameModel.LevelModel;
+        ui.StartGame();
+        Assert.True(TestGame.IsOpen(ModelLevel_Gamelevel.Name));
+    }
+
+    [Fact]
+    public void ButtonsOpenTheirPanels()
+    {
+        RolesUI ui = Roles(100);
+        ui.OpenEquipmentUI(); ui.OpenWeaponUI(); ui.BuyGoodsInStore(); ui.ShowAutomFamily(); ui.ShowEquipgif();
+        foreach (string p in new[] { "EquipmentPanel", "WeaponPanel", "StorePanel", "AutomanFamilyGiftPanel", "EquipGiftPanel" })
+            Assert.True(TestGame.IsOpen(p), p);
+        ui.LookOnPet();
+        Assert.True(TestGame.IsOpen("PetChoosePanel"));
+        Assert.False(TestGame.IsOpen(RolesUI.Name));
+    }
+
+    [Fact]
     public void StartGameWithLockedRoleOpensLockView()
     {
         RolesUI ui = Roles(103);

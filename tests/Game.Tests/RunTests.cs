@@ -54,7 +54,7 @@ public class RunTests
         Assert.Equal(0, TestGame.Count(ItemID.Coin));
         Assert.Equal(3, TestGame.Count(ItemID.Magnet));
         Assert.True(Inf.IsGameRunState());
-        Assert.True(Inf.IsMagnetOn());
+        Assert.True(PropManger.items[0].isCDing);
 
         Tap("GameRunPanel", "UseShield");
         Tap("NoticePanel", "OnOK");
