@@ -131,7 +131,16 @@ internal static class Views
         if (name == "active") { go.SetActiveRaw(bool.Parse(value.Trim())); return; }
         if (name == "layer") { go.layer = int.Parse(value.Trim()); return; }
         const BindingFlags bf = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        foreach (Component c in go.comps)
+        IEnumerable<Component> comps = go.comps;
+        int dot = name.IndexOf('.');
+        if (dot > 0)
+        {
+            // "Type[i].field": the field of the i-th component of that type on the object
+            string[] spec = name.Substring(0, dot).Split('[', ']');
+            comps = go.comps.Where(c => c.GetType().Name == spec[0]).Skip(spec.Length > 1 ? int.Parse(spec[1]) : 0).Take(1);
+            name = name.Substring(dot + 1);
+        }
+        foreach (Component c in comps)
             for (Type t = c.GetType(); t != null; t = t.BaseType)
             {
                 FieldInfo f = t.GetField(name, bf);
