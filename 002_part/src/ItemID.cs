@@ -25,6 +25,7 @@ public enum ItemID
     VIP = 803,
     Item_Buy_Equip_Package_ID = 810,
     Item_Buy_Automan_Package_ID = 811,
-    Item_Buy_Shield = 812,
+    // the fight gift sells the run's shields
+    Item_Buy_Shield = Sheild,
     Item_Equip_0 = 1200,
 }

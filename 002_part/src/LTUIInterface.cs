@@ -93,6 +93,8 @@ public class LTUIInterface
         // level 1 teaches the tower fight until it has been passed once
         IsTowerTutorial = gameModel == GameModel.LevelModel && ModelLevelManager.instance.CurLevelID == 1 && ModelLevelCompleteManager.instance.GetStarNum(1) == 0;
         TowerPropBuyCount = 0;
+        // the run plays the role the menu put in G_RoleId
+        if (GameDataManager.getVali(G_DataType.G_RoleId) >= 100) SelectRole(GameDataManager.getVali(G_DataType.G_RoleId));
         int roleId = GameDataManager.getCurrentRoleId();
         GameDataManager.setVal(G_DataType.I_ROLE_ID, roleId - 100);
         mInf.StartRun(GetRoleLevel(roleId));

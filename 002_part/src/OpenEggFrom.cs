@@ -3,7 +3,8 @@ public enum OpenEggFrom
     Normal,
     Weapon,
     Equip,
-    TAO_TAO,
+    // the activity entry's difficulty choice goes back to the activity, as the weapon source does
+    TAO_TAO = Weapon,
     ZHONG_SH_UI,
     weapon = Weapon,
 }

@@ -36,7 +36,7 @@ public class PropManger
     {
         for (int i = 0; i < items.Count; i++)
         {
-            if (items[i].itemId == ItemID.Magnet)
+            if (items[i].itemId == ItemID.Sheild)
             {
                 items[i].timeRemain = 0.0f; 
             }

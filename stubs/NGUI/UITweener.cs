@@ -51,7 +51,14 @@ public abstract class UITweener : MonoBehaviour
             enabled = false;
             EventDelegate.Execute(onFinished);
             if (!string.IsNullOrEmpty(callWhenFinished))
-                (eventReceiver != null ? eventReceiver : gameObject).SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
+            {
+                // with no receiver set, the nearest object up from the tween that has the method gets the message
+                GameObject target = eventReceiver;
+                for (Transform t = transform; target == null && t != null; t = t.parent)
+                    foreach (MonoBehaviour c in t.GetComponents<MonoBehaviour>())
+                        if (c.GetType().GetMethod(callWhenFinished, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null) target = t.gameObject;
+                if (target != null) target.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
+            }
         }
         else Sample(mFactor, false);
     }

@@ -110,20 +110,21 @@ public class PayTests
     public void FightAndFamilyGift_PayInDiamonds_MoneyIsUnpaid()
     {
         TestGame.Start();
-        SetCount(ItemID.Diamond, 250);
+        SetCount(ItemID.Diamond, 200);
+        SetCount(ItemID.Coin, 600);
         FightGiftUI.Show(EnterGifType.fight);
         Host.RunFrames(1);
-        Assert.Equal("20", TestGame.Label(FightGiftUI.Name, "priceLabel/label"));
+        Assert.Equal("500", TestGame.Label(FightGiftUI.Name, "priceLabel/label"));
         FightGiftUI.instance.OnBuyFightGift();
-        Assert.Equal(230, TestGame.Count(ItemID.Diamond));
-        Assert.Equal(2, TestGame.Count(ItemID.Item_Buy_Shield));
+        Assert.Equal(100, TestGame.Count(ItemID.Coin));
+        Assert.Equal(2, TestGame.Count(ItemID.Sheild));
         Assert.Equal("护盾+2", TestGame.Alert());
         FightGiftUI.instance.HidePanel();
 
         FightGiftUI.Show(EnterGifType.family);
         Host.RunFrames(1);
         FightGiftUI.instance.OnBuyAutomanFamilyGift();
-        Assert.Equal(30, TestGame.Count(ItemID.Diamond));
+        Assert.Equal(0, TestGame.Count(ItemID.Diamond));
         for (int id = 101; id < 100 + RoleManager.instance.GetRoleCount(); id++)
             Assert.True(ItemManager.instance.GetItem(id).Count > 0);
         Assert.Equal("恭喜你获得奥特曼大家庭", TestGame.Alert());
@@ -134,8 +135,8 @@ public class PayTests
         Host.RunFrames(1);
         Assert.Equal("6元", TestGame.Label(FightGiftUI.Name, "priceLabel/label"));
         FightGiftUI.instance.OnBuyFightGift();
-        Assert.Equal(30, TestGame.Count(ItemID.Diamond));
-        Assert.Equal(2, TestGame.Count(ItemID.Item_Buy_Shield));
+        Assert.Equal(100, TestGame.Count(ItemID.Coin));
+        Assert.Equal(2, TestGame.Count(ItemID.Sheild));
     }
 
     [Fact]
