@@ -164,6 +164,8 @@ public static class Program
     }
 
     // The open panels under the UI root, with the text of their active labels and sprites; alerts first.
+    static string lastAlert = "";
+
     static void PrintState()
     {
         GameObject root = GameObject.Find("UIRoot");
@@ -174,9 +176,10 @@ public static class Program
             Transform p = root.transform.GetChild(i);
             if (p.gameObject.activeSelf) panels.Add(p);
         }
-        foreach (Transform p in panels.Where(p => p.name == "AlertTip"))
-            foreach (UILabel l in p.GetComponentsInChildren<UILabel>())
-                Console.WriteLine("  alert: " + l.text);
+        // an alert is printed once while it stays up
+        string alert = string.Join(" ", panels.Where(p => p.name == "AlertTip").SelectMany(p => p.GetComponentsInChildren<UILabel>()).Select(l => l.text));
+        if (alert.Length > 0 && alert != lastAlert) Console.WriteLine("  alert: " + alert);
+        lastAlert = alert;
         foreach (Transform p in panels.Where(p => p.name != "AlertTip"))
         {
             Console.WriteLine("  [" + p.name + "]");

@@ -132,7 +132,7 @@ public class UpgradeMaxUI : MonoBehaviour
     {
         Item i = ItemManager.instance.GetItem(roleId);
         LogSender.SaveIntentPayInfo(PayReason.UPGRADE_ROLE, i.itemId, i.Level, 3, PayPos.ROLE_UPGRADE_UI, "");
-        // Only rebuilds the preview; below max level the panel stays open.
+        // Below max level it pays the one-key price up to the max; the upgrade event then closes the panel.
         if (i.Level < LTUIInterface.instance.GetRoleMaxLevel())
         {
             PayTools.UpgradeMaxLevel(i.itemId, LTUIInterface.instance.GetRoleMaxLevel(), RoleManager.instance.getRoleAttr(i.itemId).oneKeyUpgradePrice);
