@@ -72,17 +72,23 @@ public class ItemManager
         return UseItem((int)id, num);
     }
 
-    public void UpgradeItem(int id, int levels = 1)
+    public void UpgradeItem(int id)
+    {
+        UpgradeItem(id, GetItem(id).Level + 1);
+    }
+
+    // raises the item to that level (EquipGiftUI grants new equipment "at level 1")
+    public void UpgradeItem(int id, int level)
     {
         Item item = GetItem(id);
-        item.Level += levels;
+        item.Level = level;
         PlayerPrefs.SetInt(LevelKey(id), item.Level);
         PlayerPrefs.Save();
         GameEventDispatcher.dispatcherEvent(ItemUpgradeEvent.EVENT_TYPE, new ItemUpgradeEvent((ItemID)id));
     }
 
-    public void UpgradeItem(ItemID id, int levels = 1)
+    public void UpgradeItem(ItemID id)
     {
-        UpgradeItem((int)id, levels);
+        UpgradeItem((int)id);
     }
 }

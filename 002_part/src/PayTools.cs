@@ -65,13 +65,12 @@ public class PayTools
 
     static void UpgradeTo(int itemId, int priceId, int level)
     {
-        int levels = level - ItemManager.instance.GetItem(itemId).Level;
-        if (levels <= 0)
+        if (level <= ItemManager.instance.GetItem(itemId).Level)
         {
             UIManager.instance.showAlertTip("已满级");
             return;
         }
-        Pay(itemId, priceId, 1, () => ItemManager.instance.UpgradeItem(itemId, levels), () => UpgradeTo(itemId, priceId, level), null, false);
+        Pay(itemId, priceId, 1, () => ItemManager.instance.UpgradeItem(itemId, level), () => UpgradeTo(itemId, priceId, level), null, false);
     }
 
     // Spends the price and runs grant; short of currency buys the shortfall and retries; money goes to payment.

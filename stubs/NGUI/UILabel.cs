@@ -1,5 +1,5 @@
 // Stand-in for NGUI: UILabel, a widget holding its text.
 public class UILabel : UIWidget
 {
-    public string text = "";
+    public string text { get; set; } = "";
 }

@@ -93,7 +93,7 @@ public class GearTests
         Assert.Equal("evoAttribute", Group(W, WGroups));               // at the cap of evolve 0
         UIWeaponManager.instance.AddEvoLevel(1102);
         Assert.Equal("normalAttribute", Group(W, WGroups));            // cap 3 after evolving
-        ItemManager.instance.UpgradeItem(1102, 3);
+        ItemManager.instance.UpgradeItem(1102, 5);
         Assert.Equal("maxAttaribute", Group(W, WGroups));              // level 5 is max whatever the evolve level
         Assert.Equal("weapon_quality_4", TestGame.Panel(W).transform.Find("nowQuality").GetComponent<UISprite>().spriteName);
     }

@@ -203,7 +203,7 @@ public class LevelTests
         Push(1).OnPushBuyClick();
         Assert.Equal("支付失败", TestGame.Alert());
         Assert.Equal(0, ItemManager.instance.GetItem(101).Count);
-        ItemManager.instance.UpgradeItem(100, 4);
+        ItemManager.instance.UpgradeItem(100, 5);
         Push(2).OnPushBuyClick();
         Assert.Equal("已满级", TestGame.Alert());
     }
