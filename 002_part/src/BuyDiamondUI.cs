@@ -4,10 +4,6 @@ public class BuyDiamondUI
 
     public static void Hide()
     {
-        UnityEngine.GameObject panel = UIManager.instance.GetPanel(Name);
-        if (panel != null && panel.activeSelf)
-        {
-            UIManager.instance.HidePanel(Name);
-        }
+        UIManager.instance.HidePanel(Name);
     }
 }

@@ -70,15 +70,7 @@ public class EquipmentManager
 
     public GameObject GetEquipModel(int id, Transform parent = null)
     {
-        GameObject model = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(GetEquipConfig(id).levelsModel));
-        if (parent != null)
-        {
-            model.transform.parent = parent;
-            model.transform.localPosition = Vector3.zero;
-            model.transform.localScale = Vector3.one;
-            model.transform.localRotation = Quaternion.identity;
-        }
-        return model;
+        return NGUITools.AddChild(parent != null ? parent.gameObject : null, Resources.Load<GameObject>(GetEquipConfig(id).levelsModel));
     }
 
     // level of the current role's weapon

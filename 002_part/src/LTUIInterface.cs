@@ -58,7 +58,7 @@ public class LTUIInterface
 
     public int GetRoleLevel(int roleId)
     {
-        return ItemManager.instance.GetItem(roleId).Level;
+        return RoleManager.instance.GetRoleLevel(roleId);
     }
 
     public int GetRoleMaxLevel()
@@ -73,7 +73,7 @@ public class LTUIInterface
 
     public void UnlockRole(int roleId, bool select)
     {
-        if (ItemManager.instance.GetItem(roleId).Count == 0)
+        if (!RoleManager.instance.IsRoleUnlock(roleId))
             ItemManager.instance.AddItem(roleId, 1);
         if (select)
             SelectRole(roleId);
@@ -87,9 +87,8 @@ public class LTUIInterface
     // ---- scenes
     public void GotoGameScene()
     {
-        foreach (string menu in new[] { RolesUI.Name, MainUI.Name })
-            if (UIManager.instance.GetPanel(menu) != null)
-                UIManager.instance.HidePanel(menu, false);
+        UIManager.instance.HidePanel(RolesUI.Name, false);
+        UIManager.instance.HidePanel(MainUI.Name, false);
         // level 1 teaches the tower fight until it has been passed once
         IsTowerTutorial = gameModel == GameModel.LevelModel && ModelLevelManager.instance.CurLevelID == 1 && ModelLevelCompleteManager.instance.GetStarNum(1) == 0;
         TowerPropBuyCount = 0;
@@ -115,10 +114,7 @@ public class LTUIInterface
     {
         mInf.EndRun();
         foreach (string name in RunPanels)
-        {
-            if (UIManager.instance.GetPanel(name) != null)
-                UIManager.instance.HidePanel(name, false);
-        }
+            UIManager.instance.HidePanel(name, false);
         GameObject.Find("Start").SendMessage("ZoomOut");
         if (callBack != null)
             callBack();
@@ -186,7 +182,7 @@ public class LTUIInterface
 
     public void ShowSpecialPage(PageType page)
     {
-        LevelModelInterface li = (LevelModelInterface)ModelLevelManager.instance.levelInterface;
+        ModelLevelInterface li = ModelLevelManager.instance.levelInterface;
         switch (page)
         {
             case PageType.Upgrade: li.UpdatePlayer(); break;

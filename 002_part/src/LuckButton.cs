@@ -11,11 +11,11 @@ public class LuckButton : MonoBehaviour
     {
         this.callBack = callBack;
         this.itemId = itemId;
-        bool drawn = PlayerPrefs.GetInt("LuckDraw" + itemId, 0) != 0;
-        gameObject.SetActive(!drawn);
+        int drawn = PlayerPrefs.GetInt("LuckDraw" + itemId, 0);
+        gameObject.SetActive(drawn == 0);
         if (callBack != null)
         {
-            callBack(PlayerPrefs.GetInt("LuckDraw" + itemId, 0) == 2);
+            callBack(drawn == 2);
         }
     }
 

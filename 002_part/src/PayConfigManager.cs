@@ -25,35 +25,7 @@ public class PayConfigManager
     {
         configs = new Dictionary<int, PayConfigItem>();
         foreach (TextAsset file in Resources.LoadAll<TextAsset>("config/pay"))
-        {
-            JsonData rows = JsonMapper.ToObject(file.text);
-            for (int i = 0; i < rows.Count; i++)
-            {
-                JsonData row = rows[i];
-                PayConfigItem item = new PayConfigItem();
-                item.id = (int)Num(row, "id");
-                item.priceInCoin = (int)Num(row, "priceInCoin");
-                item.priceInDiamond = (int)Num(row, "priceInDiamond");
-                item.priceInMoney = (float)Num(row, "priceInMoney");
-                item.buyInFragmentId = (int)Num(row, "buyInFragmentId");
-                item.priceInFragment = (int)Num(row, "priceInFragment");
-                item.priceInLess = (int)Num(row, "priceInLess");
+            foreach (PayConfigItem item in JsonMapper.ToObject<List<PayConfigItem>>(file.text))
                 configs[item.id] = item;
-            }
-        }
-    }
-
-    static double Num(JsonData row, string key)
-    {
-        if (!row.ContainsKey(key) || row[key] == null)
-        {
-            return 0;
-        }
-        JsonData v = row[key];
-        if (v.IsInt) return (int)v;
-        if (v.IsLong) return (long)v;
-        if (v.IsDouble) return (double)v;
-        if (v.IsString) return double.Parse((string)v, System.Globalization.CultureInfo.InvariantCulture);
-        return 0;
     }
 }

@@ -14,7 +14,7 @@ public class UIActivityGamePanel : MonoBehaviour
 
     public static void Hide()
     {
-        if (UIManager.instance != null && UIManager.instance.GetPanel(Name) != null)
+        if (UIManager.instance != null)
             UIManager.instance.HidePanel(Name, false);
     }
 

@@ -106,15 +106,7 @@ public class UIWeaponManager
 
     public GameObject GetWeaponDriverModel(Transform parent)
     {
-        GameObject model = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Models/Weapon/WeaponDriver"));
-        if (parent != null)
-        {
-            model.transform.parent = parent;
-            model.transform.localPosition = Vector3.zero;
-            model.transform.localScale = Vector3.one;
-            model.transform.localRotation = Quaternion.identity;
-        }
-        return model;
+        return NGUITools.AddChild(parent != null ? parent.gameObject : null, Resources.Load<GameObject>("Models/Weapon/WeaponDriver"));
     }
 
     // one upgrade step; the last step of a level raises the level and starts the count again

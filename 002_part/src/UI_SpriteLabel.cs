@@ -1,3 +1,4 @@
+using GameUtil;
 using UnityEngine;
 
 // text drawn as one sprite per character (spritePrefix + char), laid out left to right

@@ -10,7 +10,6 @@ public class EventDelegate
 
     public MonoBehaviour target;
     public string methodName;
-    public bool oneShot;
     Callback mCallback;
 
     public EventDelegate(Callback call) { mCallback = call; }
@@ -38,10 +37,6 @@ public class EventDelegate
     {
         if (list == null) return;
         foreach (EventDelegate del in list.ToArray())
-        {
-            if (del == null) continue;
-            del.Execute();
-            if (del.oneShot) list.Remove(del);
-        }
+            if (del != null) del.Execute();
     }
 }

@@ -7,12 +7,10 @@ public abstract class UITweener : MonoBehaviour
     public enum Style { Once, Loop, PingPong }
 
     public Style style = Style.Once;
-    public bool ignoreTimeScale = true;
     public float delay;
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
-    // NGUI's legacy finish message; the stand-in sends it to its own object when no receiver is set.
-    public GameObject eventReceiver;
+    // NGUI's legacy finish message
     public string callWhenFinished;
 
     bool mStarted;
@@ -20,14 +18,13 @@ public abstract class UITweener : MonoBehaviour
     float mDir = 1f;
     float mFactor;
 
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
     float amountPerDelta { get { return (duration > 0f ? 1f / duration : 1000f) * mDir; } }
 
     protected void Update()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
+        // NGUI's default: tweens ignore the time scale
+        float delta = Time.unscaledDeltaTime;
+        float time = Time.realtimeSinceStartup;
         if (!mStarted)
         {
             mStarted = true;
@@ -52,8 +49,8 @@ public abstract class UITweener : MonoBehaviour
             EventDelegate.Execute(onFinished);
             if (!string.IsNullOrEmpty(callWhenFinished))
             {
-                // with no receiver set, the nearest object up from the tween that has the method gets the message
-                GameObject target = eventReceiver;
+                // the nearest object up from the tween that has the method gets the message
+                GameObject target = null;
                 for (Transform t = transform; target == null && t != null; t = t.parent)
                     foreach (MonoBehaviour c in t.GetComponents<MonoBehaviour>())
                         if (c.GetType().GetMethod(callWhenFinished, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null) target = t.gameObject;
@@ -83,8 +80,6 @@ public abstract class UITweener : MonoBehaviour
 
     public void PlayForward() { Play(true); }
 
-    public void PlayReverse() { Play(false); }
-
     public void ResetToBeginning()
     {
         mStarted = false;
@@ -101,7 +96,6 @@ public abstract class UITweener : MonoBehaviour
         comp.mFactor = 0f;
         comp.mDir = 1f;
         comp.style = Style.Once;
-        comp.eventReceiver = null;
         comp.callWhenFinished = null;
         comp.enabled = true;
         return comp;

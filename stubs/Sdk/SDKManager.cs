@@ -1,4 +1,4 @@
-// Stand-in for the platform SDK manager (SDKManager.instance.sdkInstance): counts the game-pause notices it gets.
+// Stand-in for the platform SDK manager (SDKManager.instance.sdkInstance): logs the game-pause notices it gets.
 public class SDKManager
 {
     public static SDKManager instance = new SDKManager();
@@ -6,11 +6,8 @@ public class SDKManager
 
     public class PlatformSdk
     {
-        public int pauseCount;
-
         public void OnGamePause()
         {
-            pauseCount++;
             UnityEngine.Debug.Log("sdk: OnGamePause");
         }
     }

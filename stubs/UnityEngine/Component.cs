@@ -25,7 +25,6 @@ public class Component : Object
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     public Component GetComponentInChildren(Type t) => go.GetComponentInChildren(t);
     public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
-    public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     public void SendMessage(string methodName) => go.SendMessage(methodName);
     public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
     public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
@@ -40,7 +39,6 @@ public class Behaviour : Component
         get { return _enabled; }
         set { if (_enabled != value) { _enabled = value; EnabledChanged(); } }
     }
-    public bool isActiveAndEnabled => _enabled && go != null && go.activeInHierarchy;
     internal virtual void EnabledChanged() { }
 }
 
@@ -65,7 +63,6 @@ public class Transform : Component, IEnumerable
         get { return _parent is null ? lr : _parent.rotation * lr; }
         set { lr = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value; }
     }
-    public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
     public Vector3 lossyScale => _parent is null ? ls : Vector3.Scale(_parent.lossyScale, ls);
 
     public Vector3 TransformPoint(Vector3 p)
@@ -123,9 +120,4 @@ public class Transform : Component, IEnumerable
         return t;
     }
     public Transform FindChild(string path) => Find(path);
-
-    public void DeleteAllChild()
-    {
-        foreach (Transform c in children.ToArray()) Destroy(c.gameObject);
-    }
 }

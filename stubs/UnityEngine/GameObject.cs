@@ -146,15 +146,6 @@ public sealed class GameObject : Object
     public Component[] GetComponents(Type t) => Collect(t, false, false).ToArray();
     public Component GetComponentInChildren(Type t) => Collect(t, true, false).Find(c => true);
     public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => Collect(t, true, includeInactive).ToArray();
-    public T GetComponentInParent<T>()
-    {
-        for (Transform t = _transform; !(t is null); t = t._parent)
-        {
-            T c = t.gameObject.GetComponent<T>();
-            if (c != null) return c;
-        }
-        return default(T);
-    }
 
     List<Component> Collect(Type t, bool deep, bool inactive, List<Component> l = null)
     {

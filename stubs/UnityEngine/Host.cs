@@ -161,11 +161,8 @@ public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 public struct Touch
 {
-    public int fingerId;
     public Vector2 position;
-    public Vector2 deltaPosition;
     public float deltaTime;
-    public int tapCount;
     public TouchPhase phase;
 }
 
@@ -179,7 +176,7 @@ public enum KeyCode
 // keys and touches set by the host hold for the next frame only; the mouse follows the first touch
 public static class Input
 {
-    static HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), last = new HashSet<KeyCode>();
+    static HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
     static Touch[] pendingTouches, current = new Touch[0];
 
     public static Vector3 mousePosition { get; set; }
@@ -188,18 +185,12 @@ public static class Input
 
     public static bool GetKeyDown(KeyCode k) => down.Contains(k);
     public static bool GetKey(KeyCode k) => down.Contains(k);
-    public static bool GetKeyUp(KeyCode k) => up.Contains(k);
     public static int touchCount => current.Length;
     public static Touch[] touches => (Touch[])current.Clone();
     public static Touch GetTouch(int index) => current[index];
-    public static bool GetMouseButtonDown(int button) => MouseIs(button, TouchPhase.Began);
-    public static bool GetMouseButtonUp(int button) => MouseIs(button, TouchPhase.Ended) || MouseIs(button, TouchPhase.Canceled);
-    public static bool GetMouseButton(int button) => button == 0 && current.Length > 0 && !GetMouseButtonUp(0);
-    static bool MouseIs(int button, TouchPhase p) => button == 0 && current.Length > 0 && current[0].phase == p;
 
     internal static void BeginFrame()
     {
-        up = last;
         down = pending;
         pending = new HashSet<KeyCode>();
         current = pendingTouches ?? new Touch[0];
@@ -208,14 +199,12 @@ public static class Input
     }
     internal static void EndFrame()
     {
-        last = down;
         down = new HashSet<KeyCode>();
-        up = new HashSet<KeyCode>();
         current = new Touch[0];
     }
     internal static void Reset()
     {
-        pending.Clear(); down.Clear(); up.Clear(); last.Clear();
+        pending.Clear(); down.Clear();
         pendingTouches = null;
         current = new Touch[0];
         mousePosition = Vector3.zero;

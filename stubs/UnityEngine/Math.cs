@@ -115,7 +115,6 @@ public struct Color
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public Color(float r, float g, float b) : this(r, g, b, 1f) { }
     public static Color white => new Color(1, 1, 1);
-    public static Color black => new Color(0, 0, 0);
     public static Color red => new Color(1, 0, 0);
     public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
     public static Color clear => new Color(0, 0, 0, 0);
@@ -129,7 +128,6 @@ public struct Rect
 
 public static class Mathf
 {
-    public const float PI = (float)Math.PI;
     public static int Abs(int v) => Math.Abs(v);
     public static float Abs(float v) => Math.Abs(v);
     public static int Min(int a, int b) => a < b ? a : b;
@@ -141,14 +139,11 @@ public static class Mathf
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static int FloorToInt(float v) => (int)Math.Floor(v);
-    public static int CeilToInt(float v) => (int)Math.Ceiling(v);
-    public static int RoundToInt(float v) => (int)Math.Round(v);
 }
 
 public static class Random
 {
-    static System.Random rng = new System.Random();
-    public static void InitState(int seed) => rng = new System.Random(seed);
+    static readonly System.Random rng = new System.Random();
     // int: max exclusive; float: both ends inclusive
     public static int Range(int min, int max) => min >= max ? min : rng.Next(min, max);
     public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);

@@ -6,7 +6,6 @@ namespace UnityEngine;
 public static class Debug
 {
     public static void Log(object message) => Console.Error.WriteLine(message);
-    public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
     public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + e);
 }
@@ -57,7 +56,7 @@ public class AudioSource : Behaviour
 {
     public AudioClip clip;
     public float volume = 1f;
-    public bool loop, mute;
+    public bool loop;
     public bool isPlaying { get; private set; }
     public void Play() => isPlaying = clip != null && clip.length > 0f;
     public void Stop() => isPlaying = false;

@@ -34,8 +34,6 @@ public class Object
         if (t > 0f) Host.AddTimer(null, null, t, () => Destroy(obj));
         else DestroyNow(obj);
     }
-    public static void DestroyImmediate(Object obj) => DestroyNow(obj);
-    public static void DontDestroyOnLoad(Object obj) { } // there are no scene loads to survive
 
     static void DestroyNow(Object obj)
     {
@@ -158,6 +156,5 @@ public sealed class SerializeField : Attribute { }
 [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 public sealed class ContextMenu : Attribute
 {
-    public readonly string menuItem;
-    public ContextMenu(string itemName) => menuItem = itemName;
+    public ContextMenu(string itemName) { }
 }

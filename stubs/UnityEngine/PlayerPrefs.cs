@@ -49,6 +49,4 @@ public static class PlayerPrefs
     public static float GetFloat(string key, float defaultValue = 0f) { float v; return D.floats.TryGetValue(key, out v) ? v : defaultValue; }
     public static string GetString(string key, string defaultValue = "") { string v; return D.strings.TryGetValue(key, out v) ? v : defaultValue; }
     public static bool HasKey(string key) => D.ints.ContainsKey(key) || D.floats.ContainsKey(key) || D.strings.ContainsKey(key);
-    public static void DeleteKey(string key) { Remove(key); Save(); }
-    public static void DeleteAll() { if (data == null) Reload(); data = new Data(); Save(); }
 }

@@ -19,7 +19,7 @@ public class TextAsset : Object
 public static class Resources
 {
     static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-    static readonly string[] exts = { ".prefab", ".json", ".xml", ".txt", ".wav", ".mp3", ".ogg" };
+    static readonly string[] exts = { ".prefab", ".json", ".xml", ".txt" };
     static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
     public static Object Load(string path) => Load(path, typeof(Object));
@@ -51,9 +51,7 @@ public static class Resources
         Object o;
         if (cache.TryGetValue(file, out o) && o) return o;
         string ext = Path.GetExtension(file), name = Path.GetFileNameWithoutExtension(file);
-        if (ext == ".prefab") o = Views.Parse(file);
-        else if (ext == ".wav" || ext == ".mp3" || ext == ".ogg") o = new AudioClip();
-        else o = new TextAsset(File.ReadAllText(file));
+        o = ext == ".prefab" ? Views.Parse(file) : new TextAsset(File.ReadAllText(file));
         o.name = name;
         return cache[file] = o;
     }
@@ -129,7 +127,6 @@ internal static class Views
     static void SetMember(GameObject go, string name, string value)
     {
         if (name == "active") { go.SetActiveRaw(bool.Parse(value.Trim())); return; }
-        if (name == "layer") { go.layer = int.Parse(value.Trim()); return; }
         const BindingFlags bf = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         IEnumerable<Component> comps = go.comps;
         int dot = name.IndexOf('.');
@@ -158,11 +155,7 @@ internal static class Views
         if (t == typeof(string)) return s;
         if (t.IsEnum) return Enum.Parse(t, s.Trim(), true);
         if (t.IsPrimitive) return System.Convert.ChangeType(s.Trim(), t, CultureInfo.InvariantCulture);
-        if (t == typeof(Vector2)) { float[] f = Floats(s); return new Vector2(f[0], f[1]); }
-        if (t == typeof(Vector3)) { float[] f = Floats(s); return new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0f); }
         if (t == typeof(Rect)) { float[] f = Floats(s); return new Rect(f[0], f[1], f[2], f[3]); }
-        if (t == typeof(Color)) { float[] f = Floats(s); return new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1f); }
-        if (t == typeof(AudioClip)) return new AudioClip { name = s.Trim() };
         if (t == typeof(AnimationCurve)) return Curve(Floats(s));
         string[] parts = s.Trim().Length == 0 ? new string[0] : s.Split(',');
         if (t.IsArray)
@@ -170,12 +163,6 @@ internal static class Views
             Array a = Array.CreateInstance(t.GetElementType(), parts.Length);
             for (int i = 0; i < parts.Length; i++) a.SetValue(Convert(parts[i], t.GetElementType()), i);
             return a;
-        }
-        if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-        {
-            IList l = (IList)Activator.CreateInstance(t);
-            foreach (string p in parts) l.Add(Convert(p, t.GetGenericArguments()[0]));
-            return l;
         }
         throw new FormatException("cannot set a " + t.Name + " from text");
     }
