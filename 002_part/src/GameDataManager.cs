@@ -8,7 +8,8 @@ public class GameDataManager
     // the second argument is the original's cache flag; values are always read from PlayerPrefs
     public static int getVali(G_DataType type, bool cached = true)
     {
-        return PlayerPrefs.GetInt(Key(type), 0);
+        // a player with nothing saved is in the novice process until the tutorial ends
+        return PlayerPrefs.GetInt(Key(type), type == G_DataType.NOVICEPROCESS ? 1 : 0);
     }
 
     public static float getValf(G_DataType type)

@@ -166,8 +166,7 @@ public class RunTests
     [Fact]
     public void NoviceRunSkipsCgAndTutorialEndsOnMoves()
     {
-        TestGame.Start();
-        GameDataManager.setVal(G_DataType.NOVICEPROCESS, 1);
+        TestGame.Start(novice: true);
         LTUIInterface.instance.GotoGameScene();
         Host.RunFrames(1);
         Assert.True(TestGame.IsOpen("SkipCGPanel"));

@@ -9,11 +9,14 @@ using Xunit;
 // Starts the game as the host does: fresh saved data, the "Start" object, one frame.
 public static class TestGame
 {
-    public static StartSceneCtrl Start()
+    // Fresh saved data; past the novice tutorial unless a test asks for a new player.
+    public static StartSceneCtrl Start(bool novice = false)
     {
         string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".json");
         Environment.SetEnvironmentVariable("GAME_PREFS_FILE", prefs);
-        return Restart();
+        StartSceneCtrl ctrl = Restart();
+        if (!novice) GameDataManager.setVal(G_DataType.NOVICEPROCESS, 0);
+        return ctrl;
     }
 
     // A second run of the program on the same saved data.
