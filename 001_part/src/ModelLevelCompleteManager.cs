@@ -21,7 +21,7 @@ public class ModelLevelCompleteManager
        
         // In timed levels a lower score is better, and 0 means there is no record yet; otherwise
         // the higher score wins.
-        if (isTimeLimit == true && ((score < msg.BestScore) || msg.BestScore== 0)) {
+        if (isTimeLimit == true && score > 0 && ((score < msg.BestScore) || msg.BestScore== 0)) {
             msg.BestScore = score;
         }
         else if (isTimeLimit == false && score > msg.BestScore)

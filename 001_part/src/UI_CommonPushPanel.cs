@@ -114,7 +114,11 @@ public class UI_CommonPushPanel : MonoBehaviour
         {
             case PushType.buyRole:
             case PushType.buyEquipment:
+                btnLabel.text = "购买";
+                break;
             case PushType.levelDgeree:
+                // A bought degree is not sold again.
+                buyButton.SetActive(!ModelLevelManager.instance.IsDegreeBought(pushItemId));
                 btnLabel.text = "购买"; 
                 break;
             case PushType.upgradeRole:
@@ -326,6 +330,8 @@ public class UI_CommonPushPanel : MonoBehaviour
                 VipManager.instance.OnUpgradeVip();
                 break;
             case PushType.levelDgeree:
+                if (ModelLevelManager.instance.IsDegreeBought(pushItemId))
+                    return;
                 LogSender.SaveIntentPayInfo(PayReason.BUY_MODEL, 1011, 1,-1,mPagePos);
                 PayPrice pp;
                 pp = PayTools.GetPrice(pushPricericeId);

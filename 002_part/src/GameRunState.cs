@@ -198,8 +198,9 @@ public class GameRunState : MonoBehaviour
         {
             state = State.Over;
             UIManager.instance.ShowPanel("ResurrectPanel", UIManager.instance.GetTopPanelZ() + 10);
+            // A death in a timed level has not reached its end: no time, so no stars.
             if (LTUIInterface.instance.gameModel == GameModel.LevelModel)
-                ModelLevelManager.instance.levelInterface.SetResurrectMessage(new ChallengeFailedResultMessage { targetPoint = score });
+                ModelLevelManager.instance.levelInterface.SetResurrectMessage(new ChallengeFailedResultMessage { targetPoint = ModelLevelManager.instance.getModelLevelGameMessage(true).IsTimeLimit ? 0 : score });
         }
     }
 

@@ -161,6 +161,7 @@ public class UIWeaponManager
         PlayerPrefs.SetInt("weapon_evo_" + weaponId, GetEvoLevel(weaponId) + 1);
         PlayerPrefs.Save();
         GameEventDispatcher.dispatcherEvent(OnEquipmentUpgradeEvent.EVENT_TYPE, new OnEquipmentUpgradeEvent(weaponId));
+        GameEventDispatcher.dispatcherEvent(ItemUpgradeEvent.EVENT_TYPE, new ItemUpgradeEvent((ItemID)weaponId));
     }
 
     // game currency is spent here; short of it the shortfall is bought and the step retried; money goes to payment

@@ -129,21 +129,34 @@ public class LevelTests
         Assert.Equal("第1关 新手训练", TestGame.Label("ModelLevelShowPanel", "levelLabel"));
     }
 
+    // Starts a run of the level from the level list with role 100 at level 2.
+    static GameRunState StartLevel(int level)
+    {
+        NoStories();
+        ItemManager.instance.UpgradeItem(100);
+        ModelLevel_Gamelevel.Show(false);
+        ModelLevel_Gamelevel.instance.OnLevelClick(level);
+        UI_ModelLevelShowPanel.instance.OnStart();
+        return LTUIInterface.instance.mInf;
+    }
+
+    // Loses every heart, then closes the revive panel.
+    static void Die()
+    {
+        for (int i = 0; i < 5; i++) LTUIInterface.instance.mInf.Hurt();
+        Host.RunFrames(150);
+        ResurrectUI.instance.gameObject.SendMessage("OnClose");
+    }
+
     [Fact]
     public void LostRunSettlesAndWonRunRewards()
     {
         TestGame.Start();
-        NoStories();
-        ItemManager.instance.UpgradeItem(100);
-        ModelLevel_Gamelevel.Show(false);
-        ModelLevel_Gamelevel.instance.OnLevelClick(1);
-        UI_ModelLevelShowPanel.instance.OnStart();
-        LTUIInterface.instance.mInf.AddScore(1200);
-        LTUIInterface.instance.mInf.CollectCoin(30);
-        LTUIInterface.instance.mInf.PickUpElectric(7);
-        for (int i = 0; i < 5; i++) LTUIInterface.instance.mInf.Hurt();
-        Host.RunFrames(150);
-        ResurrectUI.instance.gameObject.SendMessage("OnClose");
+        GameRunState run = StartLevel(1);
+        run.AddScore(1200);
+        run.CollectCoin(30);
+        run.PickUpElectric(7);
+        Die();
         Assert.Equal("第1关 挑战成功", TestGame.Label("ModelLevelResultPanel", "levelLabel"));
         Assert.Equal(200, TestGame.Count(ItemID.Coin));
         Assert.Equal(2, Progress.NextChallengeLevel());
@@ -152,6 +165,18 @@ public class LevelTests
         Assert.Equal(1, TestGame.Count(ItemID.DIANLIANGLI));
         Assert.Equal(1, ElectricManager.instance.GetTodayGetCount(7));
         Assert.True(TestGame.IsOpen(RolesUI.Name));
+    }
+
+    [Fact]
+    public void DeathInTimedLevelSettlesNoStarsAndKeepsBestTime()
+    {
+        TestGame.Start();
+        PlayerUtils.Save("complete_message", "1_3_1200_1#2_3_1200_1#3_1_100_1");
+        TestGame.Restart();
+        StartLevel(3).AddScore(50);
+        Die();
+        Assert.Equal("第3关 挑战失败", TestGame.Label("ModelLevelResultPanel", "levelLabel"));
+        Assert.StartsWith("1_3_1200_1#2_3_1200_1#3_1_100_1", Saved);
     }
 
     [Fact]
@@ -193,11 +218,19 @@ public class LevelTests
     public void PushBuyGoesItsWay()
     {
         TestGame.Start();
-        ItemManager.instance.AddItem(ItemID.Coin, 1500);
+        ItemManager.instance.AddItem(ItemID.Coin, 2500);
         Push(6).OnPushBuyClick();
-        Assert.Equal(500, TestGame.Count(ItemID.Coin));
+        Assert.Equal(1500, TestGame.Count(ItemID.Coin));
         Assert.True(ModelLevelManager.instance.IsDegreeBought(6));
         Assert.Equal("关卡难度已降低", TestGame.Alert());
+        UI_CommonPushPanel again = Push(6);
+        Assert.False(again.buyButton.activeSelf);
+        again.OnPushBuyClick();
+        Assert.Equal(1500, TestGame.Count(ItemID.Coin));
+        ItemManager.instance.AddItem(ItemID.Diamond, 200);
+        UI_CommonPushPanel evolve = Push(5);
+        evolve.OnPushBuyClick();
+        Assert.False(evolve.buyButton.activeSelf || evolve.weaponQuality.activeSelf);
         Push(9).OnPushBuyClick();
         Assert.False(ModelLevelManager.instance.IsDegreeBought(9));
         Push(1).OnPushBuyClick();

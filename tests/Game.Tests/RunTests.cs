@@ -82,9 +82,12 @@ public class RunTests
         Assert.True(Inf.IsShieldOn());
         Inf.Hurt();
         Assert.Equal(1, Inf.life);
+        ItemManager.instance.AddItem(ItemID.Diamond, 20);
         hud.UseSuperBomp();
         Assert.True(TestGame.IsOpen("NoticePanel"));
-        Tap("NoticePanel", "OnCancel");
+        Tap("NoticePanel", "OnOK");
+        Assert.Equal(2, Inf.bombs);
+        Assert.Equal(1, ItemManager.instance.GetItem(1301).Count);
         hud.UsePropSkill();
         Assert.True(TestGame.IsOpen("EquipmentPanel"));
         Assert.False(Inf.IsGameRunState());
