@@ -722,7 +722,7 @@ public class GameRunUI : MonoBehaviour {
                     } else {
                         if(ItemManager.instance.UseItem(price.itemId,price.payNum)){
                             ItemManager.instance.AddItem(itemid, 2);
-                            OnBuyMissileResult(true, -1, -1);
+                            OnBuyShieldResult(true, -1, -1);
                         }else{
                             PaymentManager.instance.StartBuyItem(-1, price.itemId, price.lessBuyNum, OnBuyShieldResult);
                         }

@@ -88,6 +88,10 @@ public class RunTests
         Tap("NoticePanel", "OnOK");
         Assert.Equal(2, Inf.bombs);
         Assert.Equal(1, ItemManager.instance.GetItem(1301).Count);
+        ItemManager.instance.AddItem(ItemID.Coin, 500);
+        hud.UseSuperShield();
+        Tap("NoticePanel", "OnOK");
+        Assert.Equal(1, TestGame.Count(ItemID.Sheild));
         hud.UsePropSkill();
         Assert.True(TestGame.IsOpen("EquipmentPanel"));
         Assert.False(Inf.IsGameRunState());
