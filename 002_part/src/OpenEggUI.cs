@@ -34,7 +34,7 @@ public class OpenEggUI : MonoBehaviour
     {
         status = (OpenEggParam.OpenEggStatus)param.canContinue();
         Item item = ItemManager.instance.GetItem(param.itemId);
-        titleLabel.text = item != null ? item.name : "扭蛋";
+        titleLabel.text = item != null && item.itemId > 0 ? item.name : "扭蛋";
         statusLabel.text = statusTexts[(int)status];
         priceItem.Refresh(GetPrice());
     }

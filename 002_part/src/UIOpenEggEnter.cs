@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using LTUnityUIAssistTools;
 using LTUnityUIAssistTools.UIUtils;
@@ -51,6 +52,20 @@ public class UIOpenEggEnter : MonoBehaviour {
         param.canContinue = () =>
         {
             return (int)OpenEggParam.OpenEggStatus.CanOpen;
+        };
+        // On success one LotteryType prize is drawn at random and granted as its LotteryConfig row says.
+        param.OnResult = (result) =>
+        {
+            if (result)
+            {
+                List<LotteryConfig> prizes = new List<LotteryConfig>();
+                FileUtil.loadConfig("LotteryConfig", ref prizes, null, false);
+                Array types = Enum.GetValues(typeof(LotteryType));
+                LotteryType type = (LotteryType)types.GetValue(UnityEngine.Random.Range(0, types.Length));
+                LotteryConfig prize = prizes.Find(p => p.type == type.ToString());
+                ItemManager.instance.AddItem(prize.itemId, prize.count);
+                UIManager.instance.showAlertTip("恭喜你获得 " + ItemManager.instance.GetItem(prize.itemId).name + "x" + prize.count);
+            }
         };
         OpenEggUI.Show(OpenEggFrom.Normal,param,2000);
     }

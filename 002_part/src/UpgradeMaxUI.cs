@@ -39,6 +39,8 @@ public class UpgradeMaxUI : MonoBehaviour
             roleId += 100; 
         }
         mRole = ItemManager.instance.GetItem(roleId);
+        // The labels read the attributes of the role this page shows.
+        ShowUserMaxAttr();
         Flush();       
     }
 
@@ -46,9 +48,6 @@ public class UpgradeMaxUI : MonoBehaviour
     {
         instance = this;
         GameEventDispatcher.addListener("ItemUpgradeEvent", OnRoleUpgradeEvent);
-        // Runs once in Awake, before ShowPage has set roleId, so the labels read the attributes of
-        // whatever roleId held at that point.
-        ShowUserMaxAttr();
     }
 
     void OnDestroy()

@@ -182,9 +182,13 @@ public class GearTests
         UIOpenEggEnter egg = go.AddComponent<UIOpenEggEnter>();
         SetCount(ItemID.Coin, 1000);
         egg.OnNormal();
+        Assert.Equal("扭蛋", TestGame.Label(OpenEggUI.Name, "titleLabel"));
         Assert.Equal("可以开启", TestGame.Label(OpenEggUI.Name, "statusLabel"));
-        OpenEggUI.instance.OnOpen();
-        Assert.Equal(0, TestGame.Count(ItemID.Coin));
+        OpenEggUI.instance.OnOpen();                     // one prize drawn and granted
+        string alert = TestGame.Alert();                 // e.g. 恭喜你获得 金币x2000: the count now held
+        int[] prizes = { 20, 3, 21, 2, 1, 1410, 960, 961 };
+        Item won = ItemManager.instance.GetItem(Array.Find(prizes, id => alert.StartsWith("恭喜你获得 " + ItemManager.instance.GetItem(id).name + "x")));
+        Assert.Equal("恭喜你获得 " + won.name + "x" + won.Count, alert);
 
         SetCount(ItemID.Diamond, 120);
         egg.Init(1203, -1, 0, true, OpenEggFrom.Equip);

@@ -80,6 +80,8 @@ public class PetsTests
         Assert.All(PetModelManager.SharedPetModelManager().m_PetModels, Assert.NotNull);
         Assert.True(PetManager.SharedPetManager().IsPetAtlasLoad);
         Assert.Equal(2500, TestGame.Count(ItemID.Coin));
+        TestGame.Restart();                      // downloaded once: kept on the next start
+        Assert.All(PetModelManager.SharedPetModelManager().m_PetModels, Assert.NotNull);
     }
 
     [Fact]

@@ -193,6 +193,7 @@ public class RolesTests
         Assert.Equal(5, RoleManager.instance.GetRoleLevel(100));
         Assert.Equal(0, TestGame.Count(ItemID.Coin) + TestGame.Count(ItemID.Diamond));
         Assert.False(ui.UpgradeBtn.activeSelf);
+        Assert.False(ui.NextAttriTr.gameObject.activeInHierarchy);
         ui.OnUpgrade();
         Assert.Equal(5, RoleManager.instance.GetRoleLevel(100));
     }
@@ -202,7 +203,8 @@ public class RolesTests
     {
         TestGame.Start();
         UpgradeMaxUI.Show(102);
-        Assert.Equal("金币加成30%", TestGame.Label(UpgradeMaxUI.Name, "maxCoinAttrLabel"));
+        Assert.Equal("金币加成40%", TestGame.Label(UpgradeMaxUI.Name, "maxCoinAttrLabel"));
+        Assert.Equal("道具时间+4秒", TestGame.Label(UpgradeMaxUI.Name, "maxPropAttrLabel"));
         UpgradeMaxUI.instance.OnMaxUpgrade();
         Assert.Equal(1, RoleManager.instance.GetRoleLevel(102));
         ItemManager.instance.AddItem(ItemID.Diamond, 100);
