@@ -36,7 +36,7 @@ public class LTUIInterface
         set { PlayerPrefs.SetInt("UIIsTaskFirst", value ? 1 : 0); }
     }
 
-    static readonly string[] RunPanels = { "GameRunPanel", "ResurrectPanel", PauseUI.Name, "UseGamePropsPanel", "TutorialPanel", "SkipCGPanel", "ModelLevelGamePanel" };
+    static readonly string[] RunPanels = { "GameRunPanel", "ResurrectPanel", PauseUI.Name, "UseGamePropsPanel", "TutorialPanel", "SkipCGPanel", "ModelLevelGamePanel", PropGiftUI.Name };
 
     // ---- roles (items 100-105: count 1 = owned, level = role level)
     // Takes an item id or a zero-based role index (RolesUI picks Random.Range(0, 6)).
@@ -110,11 +110,12 @@ public class LTUIInterface
         UI_ModelLevelGamePanel.instance.ResetValue();
     }
 
+    // Ends the run's panels as leaving the run scene would, so the next run builds a fresh HUD.
     public void GotoMenuScene(CallBack_Void callBack)
     {
         mInf.EndRun();
         foreach (string name in RunPanels)
-            UIManager.instance.HidePanel(name, false);
+            UIManager.instance.HidePanel(name, true);
         GameObject.Find("Start").SendMessage("ZoomOut");
         if (callBack != null)
             callBack();

@@ -292,7 +292,7 @@ public class ResurrectUI : MonoBehaviour
             return;
         }
 
-        if (LTUIInterface.instance.gameModel == GameModel.NormalType)
+        if (LTUIInterface.instance.gameModel != GameModel.LevelModel)
         {
             UIManager.instance.HidePanel("ResurrectPanel", false);
             UIManager.instance.HidePanel("GameRunPanel", false);

@@ -791,7 +791,14 @@ public class RolesUI : MonoBehaviour
 				}
 				else if (curModel == GameModel.活动)
 				{
-					UIActivityVSPanel.Show();
+					// With no opponent chosen, the start goes to the competition panel, where one is chosen.
+					if (UIActivityManager.Instance.GetRankData(GameDataManager.getVali(G_DataType.VSPK_ENEMY_ID)) == null)
+					{
+						mActEnter.roleId = GameDataManager.getVali(G_DataType.G_RoleId);
+						mActEnter.OnActivity();
+					}
+					else
+						UIActivityVSPanel.Show();
 				}
 			}
 			else

@@ -126,8 +126,10 @@ public class StartSceneCtrl : MonoBehaviour
         pet.transform.parent = transform;
     }
 
+    // back from a level: the level list over the role screen, focused on the level just played
     public void BackFromLevelScene()
     {
         view = View.Roles;
+        ModelLevel_Gamelevel.Show(true);
     }
 }

@@ -147,11 +147,18 @@ public class LevelTests
         Assert.Equal("第1关 挑战成功", TestGame.Label("ModelLevelResultPanel", "levelLabel"));
         Assert.Equal(200, TestGame.Count(ItemID.Coin));
         Assert.Equal(2, Progress.NextChallengeLevel());
+        ItemManager.instance.AddItem(ItemID.CHALLENGE_CARD, 5);
         UI_ModelLevelResultPanel.instance.OnBack();
+        Assert.Equal("1", TestGame.Label(ElectricityLotteryUI.Name, "counts/count0"));
+        TestGame.Panel<ElectricityLotteryUI>(ElectricityLotteryUI.Name).OnClose();
         Assert.Equal(230, TestGame.Count(ItemID.Coin));
         Assert.Equal(1, TestGame.Count(ItemID.DIANLIANGLI));
         Assert.Equal(1, ElectricManager.instance.GetTodayGetCount(7));
         Assert.True(TestGame.IsOpen(RolesUI.Name));
+        Assert.False(TestGame.IsOpen("GameRunPanel"));
+        Level.BackModelLevelListAndShow();
+        Assert.True(TestGame.IsOpen(ModelLevel_Gamelevel.Name));
+        Assert.Equal("第1关", TestGame.Label(ModelLevel_Gamelevel.Name, "focusLabel"));
     }
 
     [Fact]

@@ -191,6 +191,31 @@ public class RankTests
     }
 
     [Fact]
+    public void ActivityStartWithNoOpponentGoesToCompetition_RunClosesToMenu()
+    {
+        TestGame.Start();
+        ItemManager.instance.AddItem(ItemID.CHALLENGE_CARD, 5);
+        ItemManager.instance.UpgradeItem(100);
+        LTUIInterface.instance.HasChooseDifficult = true;
+        RolesUI.Show(100, 0);
+        RolesUI.instance.EnterActivity();
+        UIUpdateActivityAvatarPanel.instance.OnConfirm();
+        TestGame.Panel<UIUpdateActivityNickNamePanel>("UpdateActivityNickNamePanel").OnConfirm();
+        Host.RunFrames(2);
+        UICompetitionPanel.instance.OnClose();
+        RolesUI.instance.StartGame();
+        Assert.True(TestGame.IsOpen("CompetitionPanel"));
+        Assert.Null(TestGame.Panel("ActivityVSPanel"));
+        Challenge("item2");
+        Host.RunFrames(95);
+        LTUIInterface.instance.mInf.Hurt();
+        LTUIInterface.instance.mInf.Hurt();
+        TestGame.Panel("ResurrectPanel").SendMessage("OnClose");
+        Assert.True(TestGame.IsOpen(RolesUI.Name));
+        Assert.False(TestGame.IsOpen("GameRunPanel"));
+    }
+
+    [Fact]
     public void Rewards_Tiers_Countdown_CollectOnce_Scroll()
     {
         TestGame.Start();

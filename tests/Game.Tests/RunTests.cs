@@ -226,6 +226,29 @@ public class RunTests
     }
 
     [Fact]
+    public void BackToMenuEndsTheRunsPanelsSoTheNextRunHasAFreshHud()
+    {
+        TestGame.Start();
+        LTUIInterface.instance.UnlockRole(103, true);
+        LTUIInterface.instance.GotoGameScene();
+        GameRunUI hud = GameRunUI.instance;
+        Assert.True(TestGame.IsOpen("ActivityGamePanel"));
+        Inf.Hurt();
+        Tap("ResurrectPanel", "OnNewPlayerClick");
+        Tap("ResurrectPanel", "OnClose");
+        Assert.False(TestGame.IsOpen("ActivityGamePanel"));
+        Assert.False(TestGame.IsOpen("PropGiftPanel"));
+        LTUIInterface.instance.GotoGameScene();
+        Tap("GameRunPanel", "OnPause");
+        Tap("PausePanel", "OnBackMenu");
+        Assert.False(TestGame.IsOpen("ActivityGamePanel"));
+        LTUIInterface.instance.SelectRole(100);
+        LTUIInterface.instance.GotoGameScene();
+        Assert.NotSame(hud, GameRunUI.instance);
+        Assert.False(TestGame.IsOpen("ActivityGamePanel"));
+    }
+
+    [Fact]
     public void SmallJobs()
     {
         Run();
