@@ -1,6 +1,7 @@
-// Stand-in for the Aldenia account/rank/competition server: players, nicknames, scores and competition results kept in memory, seeded from Resources/sdk/aldenia.json; no network.
+// Stand-in for the Aldenia account/rank/competition server: players, nicknames, scores, competition places and reward clocks kept in a file beside the saved data (PlayerPrefs.aldenia.json), seeded from Resources/sdk/aldenia.json; no network.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using LitJson;
 using UnityEngine;
@@ -18,12 +19,32 @@ public class AldeniaServer
     public List<Player> players = new List<Player>();
     public List<string> logs = new List<string>();
     public Player self;
+    string file = PlayerPrefs.FileBeside("aldenia");
 
+    class Saved
+    {
+        public int self;
+        public List<Player> players;
+    }
+
+    // what the last start left, else the seed
     public AldeniaServer()
     {
         settings = JsonMapper.ToObject(Resources.Load<TextAsset>("sdk/aldenia").text);
-        foreach (JsonData p in settings["players"])
-            players.Add(new Player { userId = (int)p["userId"], nickName = (string)p["nickName"], avatarId = (int)p["avatarId"], score = (int)p["score"], pkRank = players.Count + 1 });
+        if (File.Exists(file))
+        {
+            Saved saved = JsonMapper.ToObject<Saved>(File.ReadAllText(file));
+            players = saved.players;
+            self = players.Find(p => p.userId == saved.self);
+        }
+        else
+            foreach (JsonData p in settings["players"])
+                players.Add(new Player { userId = (int)p["userId"], nickName = (string)p["nickName"], avatarId = (int)p["avatarId"], score = (int)p["score"], pkRank = players.Count + 1 });
+    }
+
+    void Save()
+    {
+        File.WriteAllText(file, JsonMapper.ToJson(new Saved { self = self.userId, players = players }));
     }
 
     public int Int(string key) { return (int)settings[key]; }
@@ -37,6 +58,7 @@ public class AldeniaServer
             int id = players.Max(p => p.userId) + 1;
             self = new Player { userId = id, nickName = "玩家" + id, pkRank = players.Count + 1, lastCollect = DateTime.Now };
             players.Add(self);
+            Save();
         }
         return self;
     }
@@ -46,6 +68,7 @@ public class AldeniaServer
     {
         if (players.Any(p => p != self && p.nickName == name)) return false;
         self.nickName = name;
+        Save();
         return true;
     }
 
@@ -57,6 +80,7 @@ public class AldeniaServer
     public int SubmitScore(int score)
     {
         self.score = Math.Max(self.score, score);
+        Save();
         return ScoreRank(self);
     }
 
@@ -87,6 +111,7 @@ public class AldeniaServer
             int r = enemy.pkRank;
             enemy.pkRank = self.pkRank;
             self.pkRank = r;
+            Save();
         }
         return self.pkRank;
     }
@@ -97,6 +122,7 @@ public class AldeniaServer
         long left = (long)(self.lastCollect.AddDays(Int("rewardPeriodDays")) - DateTime.Now).TotalSeconds;
         if (left > 0 || !claim) return "{\"getRewardTime\":" + (claim ? -1 : Math.Max(left, 0)) + "}";
         self.lastCollect = DateTime.Now;
+        Save();
         JsonData reply = new JsonData();
         reply["getRewardTime"] = (long)TimeSpan.FromDays(Int("rewardPeriodDays")).TotalSeconds;
         reply["id"] = -1;
@@ -120,11 +146,13 @@ public class AldeniaServer
     public void PassDays(int days)
     {
         self.lastCollect = self.lastCollect.AddDays(-days);
+        Save();
     }
 
     public void SaveGameData(int roleId, int fightValue)
     {
         self.roleId = roleId;
+        Save();
         Log("save role " + roleId + " fight " + fightValue);
     }
 

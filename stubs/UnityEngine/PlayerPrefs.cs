@@ -31,6 +31,14 @@ public static class PlayerPrefs
 
     static Data D { get { if (data == null) Reload(); return data; } }
 
+    // a file beside the saved data, named after it (PlayerPrefs.json gives PlayerPrefs.<name>.json): the server stand-ins keep their state there
+    public static string FileBeside(string name)
+    {
+        if (data == null) Reload();
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+        return Path.ChangeExtension(file, name + ".json");
+    }
+
     // written at once, so progress lasts even when the program just ends
     public static void Save()
     {

@@ -29,13 +29,17 @@ public class RankTests
     }
 
     [Fact]
-    public void Rank_OffersNicknameFirst_ListsMedalsOwnRankPeriodEnd()
+    public void Rank_OffersNicknameFirst_KeptNextStart_ListsMedalsOwnRankPeriodEnd()
     {
         TestGame.Start();
         UIManager.instance.ShowPanel("RankPanel");
         Host.RunFrames(1);
         Assert.True(TestGame.IsOpen("UpdateNicknamePanel"));
         Assert.Null(Find("RankPanel", G + "item0"));
+        UpdateNicknameUI nick = TestGame.Panel<UpdateNicknameUI>("UpdateNicknamePanel");
+        nick.OnEditor();
+        nick.inputText.text = "小海";
+        nick.OnConfirm();
         TestGame.Restart();
         UIManager.instance.ShowPanel("RankPanel");
         Host.RunFrames(2);
@@ -44,7 +48,7 @@ public class RankTests
         Assert.False(Find("RankPanel", G + "item3/icon").activeSelf);
         Assert.Equal("4.", L("RankPanel", G + "item3/id"));
         Assert.Equal("奥特小新", L("RankPanel", G + "item0/userName"));
-        Assert.Equal("玩家10009", L("RankPanel", G + "item8/userName"));
+        Assert.Equal("小海", L("RankPanel", G + "item8/userName"));
         Assert.Equal("9", L("RankPanel", "rankLabel"));
         Assert.Equal("0", L("RankPanel", "scoreLabel"));
         Assert.Equal(Server.RankPeriodEnd().ToString("yyyy-MM-dd HH:mm"), L("RankPanel", "timeLabel"));

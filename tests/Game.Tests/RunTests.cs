@@ -257,9 +257,11 @@ public class RunTests
         Tap("InputCodeView", "OnSure");
         Assert.Equal(2000, TestGame.Count(ItemID.Coin));
         Assert.False(TestGame.IsOpen("InputCodeView"));
+        TestGame.Restart();
         UIManager.instance.ShowPanel("InputCodeView");
         TestGame.Panel<InputCodeUI>("InputCodeView").inputText.text = "LTGIFT2000";
         Tap("InputCodeView", "OnSure");
+        Assert.Equal("兑换码无效", TestGame.Alert());
         Assert.Equal(2000, TestGame.Count(ItemID.Coin));
 
         UIManager.instance.ShowPanel("MainPanel");
