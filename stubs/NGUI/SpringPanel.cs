@@ -3,12 +3,8 @@ using UnityEngine;
 
 public class SpringPanel : MonoBehaviour
 {
-    public delegate void OnFinished();
-
-    public static SpringPanel current;
     public Vector3 target;
     public float strength = 10f;
-    public OnFinished onFinished;
 
     protected void Update()
     {
@@ -28,22 +24,5 @@ public class SpringPanel : MonoBehaviour
         transform.localPosition = after;
         UIPanel panel = GetComponent<UIPanel>();
         panel.clipOffset = new Vector2(panel.clipOffset.x - (after.x - before.x), panel.clipOffset.y - (after.y - before.y));
-        if (done && onFinished != null)
-        {
-            current = this;
-            onFinished();
-            current = null;
-        }
-    }
-
-    public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
-    {
-        SpringPanel sp = go.GetComponent<SpringPanel>();
-        if (sp == null) sp = go.AddComponent<SpringPanel>();
-        sp.target = pos;
-        sp.strength = strength;
-        sp.onFinished = null;
-        sp.enabled = true;
-        return sp;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI: UIGrid, lays out its active children in cells.
+// Stand-in for NGUI: UIGrid, lays out its active children in one row or column of cells.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
@@ -6,7 +6,6 @@ public class UIGrid : MonoBehaviour
     public enum Arrangement { Horizontal, Vertical }
 
     public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
 
@@ -18,7 +17,7 @@ public class UIGrid : MonoBehaviour
 
     public void Reposition()
     {
-        int x = 0, y = 0;
+        int x = 0;
         Transform t = transform;
         for (int i = 0; i < t.childCount; i++)
         {
@@ -26,13 +25,9 @@ public class UIGrid : MonoBehaviour
             if (!c.gameObject.activeSelf) continue;
             float z = c.localPosition.z;
             c.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+                ? new Vector3(cellWidth * x, 0f, z)
+                : new Vector3(0f, -cellHeight * x, z);
+            ++x;
         }
     }
 }

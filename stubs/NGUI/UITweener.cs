@@ -1,5 +1,4 @@
 // Stand-in for NGUI: UITweener, the base of the tweens; moves its value each frame and then calls its finish.
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -7,14 +6,10 @@ public abstract class UITweener : MonoBehaviour
     public enum Style { Once, Loop, PingPong }
 
     public Style style = Style.Once;
-    public float delay;
     public float duration = 1f;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
     // NGUI's legacy finish message
     public string callWhenFinished;
 
-    bool mStarted;
-    float mStartTime;
     float mDir = 1f;
     float mFactor;
 
@@ -24,13 +19,6 @@ public abstract class UITweener : MonoBehaviour
     {
         // NGUI's default: tweens ignore the time scale
         float delta = Time.unscaledDeltaTime;
-        float time = Time.realtimeSinceStartup;
-        if (!mStarted)
-        {
-            mStarted = true;
-            mStartTime = time + delay;
-        }
-        if (time < mStartTime) return;
         mFactor += amountPerDelta * delta;
         if (style == Style.Loop)
         {
@@ -46,7 +34,6 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            EventDelegate.Execute(onFinished);
             if (!string.IsNullOrEmpty(callWhenFinished))
             {
                 // the nearest object up from the tween that has the method gets the message
@@ -70,11 +57,7 @@ public abstract class UITweener : MonoBehaviour
     public void Play(bool forward)
     {
         mDir = forward ? 1f : -1f;
-        if (!enabled)
-        {
-            enabled = true;
-            mStarted = false;
-        }
+        enabled = true;
         Update();
     }
 
@@ -82,7 +65,6 @@ public abstract class UITweener : MonoBehaviour
 
     public void ResetToBeginning()
     {
-        mStarted = false;
         mFactor = mDir < 0f ? 1f : 0f;
         Sample(mFactor, false);
     }
@@ -91,7 +73,6 @@ public abstract class UITweener : MonoBehaviour
     {
         T comp = go.GetComponent<T>();
         if (comp == null) comp = go.AddComponent<T>();
-        comp.mStarted = false;
         comp.duration = duration;
         comp.mFactor = 0f;
         comp.mDir = 1f;

@@ -7,18 +7,16 @@ public class PaymentSdk
     // Only a test may set this to make payments succeed.
     public static bool TestPaymentsSucceed;
 
-    public string helpText = "如遇支付或游戏问题，请在游戏内联系客服。";
-    public bool ctCard = false;
     public bool isHaveInternet = true;
 
     public string getHelp()
     {
-        return helpText;
+        return "如遇支付或游戏问题，请在游戏内联系客服。";
     }
 
     public bool isCTCard()
     {
-        return ctCard;
+        return false;
     }
 
     public void Pay(string what, Action<bool> result)

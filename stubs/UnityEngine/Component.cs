@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Component, Behaviour and Transform (parent/children, local and world placement).
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine;
@@ -11,7 +9,6 @@ public class Component : Object
     public GameObject gameObject => go;
     public Transform transform => go is null ? null : go.transform;
     public override string name { get { return go is null ? base.name : go.name; } set { if (go is null) base.name = value; else go.name = value; } }
-    public string tag { get { return go.tag; } set { go.tag = value; } }
     public AudioSource audio => GetComponent<AudioSource>();
 
     internal virtual void Activate() { }
@@ -19,16 +16,10 @@ public class Component : Object
     internal virtual void Dispose() { }
 
     public T GetComponent<T>() => go.GetComponent<T>();
-    public Component GetComponent(Type t) => go.GetComponent(t);
     public T[] GetComponents<T>() => go.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-    public Component GetComponentInChildren(Type t) => go.GetComponentInChildren(t);
-    public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
     public void SendMessage(string methodName) => go.SendMessage(methodName);
     public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-    public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-    public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
 }
 
 public class Behaviour : Component
@@ -42,7 +33,7 @@ public class Behaviour : Component
     internal virtual void EnabledChanged() { }
 }
 
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     internal Transform _parent;
     internal readonly List<Transform> children = new List<Transform>();
@@ -100,10 +91,8 @@ public class Transform : Component, IEnumerable
         if (!(p is null)) p.children.Add(this);
     }
 
-    public Transform root => _parent is null ? this : _parent.root;
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
-    public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
     // path of child names "a/b"; inactive children are found too
     public Transform Find(string path)

@@ -15,14 +15,8 @@ public sealed class GameObject : Object
     bool _activeSelf = true;
     readonly Transform _transform;
     public int layer;
-    public string tag = "Untagged";
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, false) => cachedActive = !asset;
-    public GameObject(string name, params Type[] components) : this(name)
-    {
-        foreach (Type t in components) AddComponent(t);
-    }
     // building: a copy that activates (Refresh) once complete
     internal GameObject(string name, bool building)
     {
@@ -134,18 +128,10 @@ public sealed class GameObject : Object
         foreach (Component c in comps) if (c is T) l.Add((T)(object)c);
         return l.ToArray();
     }
-    public T GetComponentInChildren<T>(bool includeInactive = false)
-    {
-        T[] a = GetComponentsInChildren<T>(includeInactive);
-        return a.Length > 0 ? a[0] : default(T);
-    }
     public T[] GetComponentsInChildren<T>(bool includeInactive = false)
     {
         return Collect(typeof(T), true, includeInactive).ConvertAll(c => (T)(object)c).ToArray();
     }
-    public Component[] GetComponents(Type t) => Collect(t, false, false).ToArray();
-    public Component GetComponentInChildren(Type t) => Collect(t, true, false).Find(c => true);
-    public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => Collect(t, true, includeInactive).ToArray();
 
     List<Component> Collect(Type t, bool deep, bool inactive, List<Component> l = null)
     {

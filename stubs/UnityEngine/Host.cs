@@ -162,7 +162,6 @@ public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 public struct Touch
 {
     public Vector2 position;
-    public float deltaTime;
     public TouchPhase phase;
 }
 
@@ -184,9 +183,7 @@ public static class Input
     public static void SetTouches(params Touch[] t) => pendingTouches = t;
 
     public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-    public static bool GetKey(KeyCode k) => down.Contains(k);
     public static int touchCount => current.Length;
-    public static Touch[] touches => (Touch[])current.Clone();
     public static Touch GetTouch(int index) => current[index];
 
     internal static void BeginFrame()

@@ -14,11 +14,7 @@ public struct Vector2
     public float magnitude => (float)Math.Sqrt(sqrMagnitude);
     public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
     public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-    public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-    public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => a * d;
     public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
     public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
     public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
@@ -30,26 +26,18 @@ public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
     public static Vector3 zero => new Vector3(0, 0, 0);
     public static Vector3 one => new Vector3(1, 1, 1);
-    public static Vector3 up => new Vector3(0, 1, 0);
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-    public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-    public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
-    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 }
 
@@ -57,7 +45,6 @@ public struct Vector4
 {
     public float x, y, z, w;
     public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-    public static Vector4 zero => new Vector4(0, 0, 0, 0);
 }
 
 public struct Quaternion
@@ -114,10 +101,8 @@ public struct Color
     public float r, g, b, a;
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public Color(float r, float g, float b) : this(r, g, b, 1f) { }
-    public static Color white => new Color(1, 1, 1);
     public static Color red => new Color(1, 0, 0);
     public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
-    public static Color clear => new Color(0, 0, 0, 0);
 }
 
 public struct Rect
@@ -131,8 +116,6 @@ public static class Mathf
     public static int Abs(int v) => Math.Abs(v);
     public static float Abs(float v) => Math.Abs(v);
     public static int Min(int a, int b) => a < b ? a : b;
-    public static float Min(float a, float b) => a < b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
@@ -147,7 +130,6 @@ public static class Random
     // int: max exclusive; float: both ends inclusive
     public static int Range(int min, int max) => min >= max ? min : rng.Next(min, max);
     public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-    public static float value => (float)rng.NextDouble();
 }
 
 public struct Keyframe

@@ -39,10 +39,7 @@ public class Camera : Behaviour
     }
 }
 
-public class Renderer : Component
-{
-    public bool enabled = true;
-}
+public class Renderer : Component { }
 
 public class Animator : Behaviour { }
 
@@ -57,15 +54,13 @@ public class AudioSource : Behaviour
     public AudioClip clip;
     public float volume = 1f;
     public bool loop;
-    public bool isPlaying { get; private set; }
-    public void Play() => isPlaying = clip != null && clip.length > 0f;
-    public void Stop() => isPlaying = false;
-    public void Pause() => isPlaying = false;
+    public void Play() { }
+    public void Stop() { }
+    public void Pause() { }
     public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 }
 
 public struct LayerMask
 {
-    public int value;
     public static int NameToLayer(string layerName) => Array.IndexOf(new[] { "Default", "TransparentFX", "Ignore Raycast", "-", "Water", "UI" }, layerName);
 }

@@ -52,8 +52,6 @@ public class MonoBehaviour : Behaviour
         return Host.Start(this, routine, methodName);
     }
     public void StopCoroutine(string methodName) => Host.Stop(this, c => c.method == methodName);
-    public void StopCoroutine(IEnumerator routine) => Host.Stop(this, c => c.routine == routine);
-    public void StopCoroutine(Coroutine routine) => Host.Stop(this, c => c == routine);
     public void StopAllCoroutines() => Host.Stop(this, c => true);
 
     public void Invoke(string methodName, float time) => Host.AddTimer(this, methodName, time, null);

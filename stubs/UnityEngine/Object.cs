@@ -24,10 +24,8 @@ public class Object
     public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
     public override string ToString() => name + " (" + GetType().FullName + ")";
 
-    public static Object Instantiate(Object original) => Clone(original, null);
-    public static Object Instantiate(Object original, Transform parent) => Clone(original, parent);
+    public static Object Instantiate(Object original) => Clone(original);
     public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-    public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
     public static void Destroy(Object obj, float t = 0f)
     {
@@ -47,7 +45,7 @@ public class Object
     }
 
     // deep copy as Unity does: hierarchy, components, serialized field values; references inside the copy are remapped
-    static Object Clone(Object original, Transform parent)
+    static Object Clone(Object original)
     {
         if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
         Component comp = original as Component;
@@ -64,8 +62,8 @@ public class Object
         foreach (var kv in map)
             if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, map, 0);
         Transform t = copy.transform;
-        if (!(parent is null)) t.Attach(parent);
-        else { t.localPosition = src.transform.position; t.localRotation = src.transform.rotation; }
+        t.localPosition = src.transform.position;
+        t.localRotation = src.transform.rotation;
         Views.Bind(copy);
         copy.Refresh();
         return map[original];
@@ -75,7 +73,6 @@ public class Object
     {
         var go = new GameObject(src.name, true);
         go.layer = src.layer;
-        go.tag = src.tag;
         go.SetActiveRaw(src.activeSelf);
         Transform st = src.transform, t = go.transform;
         t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
