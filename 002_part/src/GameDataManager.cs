@@ -5,7 +5,7 @@ public class GameDataManager
 {
     static string Key(G_DataType type) { return "G_DataType." + type; }
 
-    // the second argument is the original's cache flag; values are always read from PlayerPrefs
+    // cached is not used: values are always read from PlayerPrefs
     public static int getVali(G_DataType type, bool cached = true)
     {
         // a player with nothing saved is in the novice process until the tutorial ends

@@ -1,4 +1,4 @@
-// none: paid with an in-game item (coin, diamond, fragment) or free; the others are the real-money names the files test.
+// none: paid with an in-game item (coin, diamond, fragment) or free; PayMoney: paid with real money (RMB, SMS and PAY are other names for it).
 public enum PayType
 {
     none,

@@ -27,13 +27,24 @@ public class StartSceneCtrl : MonoBehaviour
         ItemManager.instance = new ItemManager();
         MusicManager.instance = new MusicManager();
         // managers
-        PetManager.instance = new PetManager(); PetModelManager.instance = new PetModelManager(); PetRewardManager.instance = new PetRewardManager();
-        gameObject.AddComponent<AldeniaManager>(); RankManager.instance = new RankManager(); UIActivityManager.Instance = new UIActivityManager();
-        EquipmentManager.instance = new EquipmentManager(); UIWeaponManager.instance = new UIWeaponManager();
-        RoleManager.instance = new RoleManager(); RolePropertyManager.instance = new RolePropertyManager(); UITaskManager.instance = new UITaskManager();
+        PetManager.instance = new PetManager();
+        PetModelManager.instance = new PetModelManager();
+        PetRewardManager.instance = new PetRewardManager();
+        gameObject.AddComponent<AldeniaManager>();
+        RankManager.instance = new RankManager();
+        UIActivityManager.Instance = new UIActivityManager();
+        EquipmentManager.instance = new EquipmentManager();
+        UIWeaponManager.instance = new UIWeaponManager();
+        RoleManager.instance = new RoleManager();
+        RolePropertyManager.instance = new RolePropertyManager();
+        UITaskManager.instance = new UITaskManager();
         PaymentManager.instance = new PaymentManager();
-        LTUIInterface.instance = new LTUIInterface(new GameObject("GameRun").AddComponent<GameRunState>()); JoymengManager.instance = new JoymengManager();
-        ModelLevelManager.instance = new ModelLevelManager(new LevelModelInterface()); ModelLevelCompleteManager.instance.Init(); gameObject.AddComponent<StoryManager>().Initialize(); VipManager.instance = new VipManager(new VipImp());
+        LTUIInterface.instance = new LTUIInterface(new GameObject("GameRun").AddComponent<GameRunState>());
+        JoymengManager.instance = new JoymengManager();
+        ModelLevelManager.instance = new ModelLevelManager(new LevelModelInterface());
+        ModelLevelCompleteManager.instance.Init();
+        gameObject.AddComponent<StoryManager>().Initialize();
+        VipManager.instance = new VipManager(new VipImp());
     }
 
     // the game opens on the main menu

@@ -59,7 +59,7 @@ public static class Resources
     internal static void ClearCache() => cache.Clear();
 }
 
-// views: "name : Comp Comp" object lines, 2-space indent per level, "field = value" lines (see BRIEF.md)
+// views: "name : Comp Comp" object lines, 2-space indent per level, "field = value" lines setting the inspector values of the object above
 internal static class Views
 {
     static Dictionary<string, Type> types;
@@ -181,7 +181,7 @@ internal static class Views
         return new AnimationCurve(k);
     }
 
-    // binds still-null serialized references of every script in the copy to named descendants (BRIEF.md "Views")
+    // binds still-null serialized references of every script in the copy to named descendants
     internal static void Bind(GameObject root)
     {
         foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true)) BindFields(mb, mb.transform, 0);
