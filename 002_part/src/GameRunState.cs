@@ -12,7 +12,7 @@ public class GameRunState : MonoBehaviour
     public int[] electrics = new int[5];
     public bool doubleCoin, weaponCalled;
     public Vector3 missileTarget;
-    float magnetEnd, shieldEnd, rideEnd;
+    float magnetEnd, shieldEnd, rideEnd, runTime;
 
     public bool IsGameRunState()
     {
@@ -29,7 +29,7 @@ public class GameRunState : MonoBehaviour
         score = coins = killCount = resurrectCount = missiles = bombs = 0;
         electrics = new int[5];
         doubleCoin = weaponCalled = false;
-        magnetEnd = shieldEnd = rideEnd = 0;
+        magnetEnd = shieldEnd = rideEnd = runTime = 0;
         maxLife = life = roleLevel;
         weaponLevel = EquipmentManager.instance.GetWeaponLevel();
         ItemDropMgr.boxCount = 0;
@@ -92,6 +92,12 @@ public class GameRunState : MonoBehaviour
                 return true;
         }
         return false;
+    }
+
+    // Whole seconds the run has been going; paused time is not counted.
+    public int GetRunSeconds()
+    {
+        return Mathf.FloorToInt(runTime);
     }
 
     public bool IsShieldOn() { return state != State.None && Time.time < shieldEnd; }
@@ -204,6 +210,15 @@ public class GameRunState : MonoBehaviour
         }
     }
 
+    // The run reached the level's end: level mode settles it with the run's seconds (timed levels) or its score.
+    public void ReachEnd()
+    {
+        if (!IsGameRunState() || LTUIInterface.instance.gameModel != GameModel.LevelModel)
+            return;
+        state = State.Over;
+        ModelLevelManager.instance.levelInterface.GameFinish(ModelLevelManager.instance.getModelLevelGameMessage(true).IsTimeLimit ? GetRunSeconds() : score);
+    }
+
     public void Resurrect(int roleLevel)
     {
         resurrectCount++;
@@ -249,9 +264,10 @@ public class GameRunState : MonoBehaviour
 
     void Update()
     {
-        if (tutorialStep < 0 || state != State.Running)
+        if (state != State.Running)
             return;
-        if (ReadMove() == TutorialMoves[tutorialStep])
+        runTime += Time.deltaTime;
+        if (tutorialStep >= 0 && ReadMove() == TutorialMoves[tutorialStep])
         {
             tutorial.Hide();
             NextTutorialStep();

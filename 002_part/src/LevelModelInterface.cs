@@ -292,7 +292,17 @@ public class LevelModelInterface : ModelLevelInterface
 
     #region -  ModelLevelInterface 接口 -
 
-    public void GameFinish(int point) { }
+    // Settles the level with the run's point and shows the result.
+    public void GameFinish(int point)
+    {
+        UI_ModelLevelGamePanel.instance.ResetValue();
+        UIManager.instance.HidePanel("ModelLevelGamePanel", false);
+        GameOverMessage message = ModelLevelManager.instance.gameOverAndGetReward(point);
+
+        UIManager.instance.ShowPanel("ModelLevelResultPanel", 0);
+        UI_ModelLevelResultPanel.instance.message = message;
+        UI_ModelLevelResultPanel.instance.Flush();
+    }
 
     public void GameFinish(float point)
     {

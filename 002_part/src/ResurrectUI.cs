@@ -300,15 +300,9 @@ public class ResurrectUI : MonoBehaviour
         }
         else    //闯关模式
         {
-            UI_ModelLevelGamePanel.instance.ResetValue();
-            UIManager.instance.HidePanel("ModelLevelGamePanel", false);
             UIManager.instance.HidePanel("ResurrectPanel", false);
             // Level mode settles the reward from the target score before showing the result panel.
-            GameOverMessage message = ModelLevelManager.instance.gameOverAndGetReward(this.message.targetPoint);
-
-            UIManager.instance.ShowPanel("ModelLevelResultPanel", 0);
-            UI_ModelLevelResultPanel.instance.message = message;
-            UI_ModelLevelResultPanel.instance.Flush();
+            ModelLevelManager.instance.levelInterface.GameFinish(this.message.targetPoint);
         }
 	}
 	void OnMenuLoaded()

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The level HUD: the level, the points of the run and the stars they reach.
+// The level HUD: the level, the points of the run (seconds in a timed level) and the stars they reach.
 public class UI_ModelLevelGamePanel : MonoBehaviour
 {
     public const string Name = "ModelLevelGamePanel";
@@ -27,7 +27,8 @@ public class UI_ModelLevelGamePanel : MonoBehaviour
     void Update()
     {
         if (level == null || !LTUIInterface.instance.IsGameRunState()) return;
-        int point = LTUIInterface.instance.GetPlayerRunScore();
+        // A timed level's point is the run's seconds.
+        int point = level.IsTimeLimit ? LTUIInterface.instance.mInf.GetRunSeconds() : LTUIInterface.instance.GetPlayerRunScore();
         pointLabel.text = "" + point;
         starSprite.spriteName = "star" + level.GetStarNum(point, ModelLevelManager.instance.IsDegreeBought(level.levelId));
     }

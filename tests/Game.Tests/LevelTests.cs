@@ -186,6 +186,54 @@ public class LevelTests
         Assert.StartsWith("1_3_1200_1#2_3_1200_1#3_1_100_1", Saved);
     }
 
+    // Reaches the level's end after the given frames of running and returns the result's level label.
+    static string ReachEnd(GameRunState run, int frames)
+    {
+        Host.RunFrames(frames);
+        run.ReachEnd();
+        return TestGame.Label("ModelLevelResultPanel", "levelLabel");
+    }
+
+    [Fact]
+    public void ReachingTheEndSettlesTimedLevelOnSecondsRun()
+    {
+        TestGame.Start();
+        PlayerUtils.Save("complete_message", "1_3_1200_1#2_3_1200_1#3_0_0_1");
+        TestGame.Restart();
+        GameRunState run = StartLevel(3);
+        Host.RunFrames(900);
+        LTUIInterface.instance.PauseGame();
+        Host.RunFrames(900);
+        LTUIInterface.instance.ResumeGame();
+        Host.RunFrames(905);
+        Assert.Equal("60", TestGame.Label(UI_ModelLevelGamePanel.Name, "pointLabel"));
+        Assert.Equal("star3", TestGame.Panel(UI_ModelLevelGamePanel.Name).transform.Find("starSprite").GetComponent<UISprite>().spriteName);
+        Assert.Equal("第3关 挑战成功", ReachEnd(run, 0));
+        Assert.Equal("60秒", TestGame.Label("ModelLevelResultPanel", "scoreLabel"));
+        Assert.Equal(4, Progress.NextChallengeLevel());
+        UI_ModelLevelResultPanel.instance.OnBack();
+        Assert.Equal("第3关 挑战成功", ReachEnd(StartLevel(3), 3005));
+        Assert.StartsWith("1_3_1200_1#2_3_1200_1#3_3_60_1#4_0_0_1", Saved);
+        Assert.Equal("star1", TestGame.Panel("ModelLevelResultPanel").transform.Find("starSprite").GetComponent<UISprite>().spriteName);
+        UI_ModelLevelResultPanel.instance.OnBack();
+        Assert.Equal("第3关 挑战失败", ReachEnd(StartLevel(3), 3905));
+    }
+
+    [Fact]
+    public void ReachingTheEndSettlesOtherLevelsOnScoreAndEndsNoOtherRun()
+    {
+        TestGame.Start();
+        LTUIInterface.instance.GotoGameScene();
+        LTUIInterface.instance.mInf.ReachEnd();
+        Assert.True(LTUIInterface.instance.IsGameRunState());
+        LTUIInterface.instance.GotoMenuScene(null);
+        GameRunState run = StartLevel(1);
+        run.AddScore(1200);
+        Assert.Equal("第1关 挑战成功", ReachEnd(run, 30));
+        Assert.Equal("1200分", TestGame.Label("ModelLevelResultPanel", "scoreLabel"));
+        Assert.False(TestGame.IsOpen("ResurrectPanel"));
+    }
+
     [Fact]
     public void LevelInterfaceMethods()
     {
