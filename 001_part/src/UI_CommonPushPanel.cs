@@ -48,14 +48,6 @@ public class UI_CommonPushPanel : MonoBehaviour
 
     public void ShowPushItemUI()
     {
-        pushItemId = pushMessage.itemIdOrDegree;
-        roleId = GameDataManager.getCurrentRoleId();
-        // Only ids of 100 or more are looked up as items; below that, pushItem keeps whatever it
-        // held before.
-        if (pushItemId >= 100)
-        {
-            pushItem = ItemManager.instance.GetItem(pushItemId);
-        }
         // Earlier models are destroyed first so that repeated calls replace the display instead of
         // stacking models under rolePos.
         if (pushModel != null)
@@ -69,6 +61,14 @@ public class UI_CommonPushPanel : MonoBehaviour
         if (pushMessage == null)
         {
             return;
+        }
+        pushItemId = pushMessage.itemIdOrDegree;
+        roleId = GameDataManager.getCurrentRoleId();
+        // Only ids of 100 or more are looked up as items; below that, pushItem keeps whatever it
+        // held before.
+        if (pushItemId >= 100)
+        {
+            pushItem = ItemManager.instance.GetItem(pushItemId);
         }
         switch (pushMessage.pushType)
         {
@@ -134,7 +134,8 @@ public class UI_CommonPushPanel : MonoBehaviour
                 }
                 break;  
             case PushType.upgradeEquipment:
-                if (pushItem.Level <= EquipmentManager.instance.EquipMaxLeve)
+                // At the equipment's max level the upgrade button is hidden instead of offered.
+                if (pushItem.Level < EquipmentManager.instance.EquipMaxLeve)
                 {
                     upgradeEquipLabel.gameObject.SetActive(true);
                     upgradeEquipLabel.text = "威力+" + EquipmentManager.instance.GetEquipConfig(pushItemId).GetDemageAdd(pushItem.Level);
@@ -442,7 +443,8 @@ public class UI_CommonPushPanel : MonoBehaviour
         if (!gameObject.active)
             return;
         UI_RolePropertyUpgradeEvent e = (UI_RolePropertyUpgradeEvent)evt;
-        if (e.propertyId == pushItemId)
+        // Only a role-property offer follows the upgrade; other offers' ids are items or degrees.
+        if (pushMessage.pushType == PushType.roleProperty && e.propertyId == pushItemId)
         {
             //属性升级改变内容
             RefreshPrice();

@@ -294,6 +294,8 @@ public class LevelTests
         ItemManager.instance.UpgradeItem(100, 5);
         Push(2).OnPushBuyClick();
         Assert.Equal("已满级", TestGame.Alert());
+        ItemManager.instance.UpgradeItem(1200, 5);     // equipment at max level: no upgrade offered
+        Assert.False(Push(4).buyButton.activeSelf);
     }
 
     [Fact]
@@ -307,6 +309,13 @@ public class LevelTests
         push.ShowPushItemUI();
         GameEventDispatcher.dispatcherEvent(UI_RolePropertyUpgradeEvent.EVENT_TYPE, new UI_RolePropertyUpgradeEvent(2));
         Assert.Equal("金币增加了5%", TestGame.Alert());
+
+        UI_CommonPushPanel degree = Push(6);            // a degree offer whose degree is a property id ignores the upgrade
+        degree.pushMessage = new PushMessage { pushType = PushType.levelDgeree, itemIdOrDegree = 3, priceId = 8201 };
+        degree.ShowPushItemUI();
+        GameEventDispatcher.dispatcherEvent(UI_RolePropertyUpgradeEvent.EVENT_TYPE, new UI_RolePropertyUpgradeEvent(3));
+        degree.pushMessage = null;                      // no offer: the shown one goes, nothing new
+        degree.ShowPushItemUI();
     }
 
     [Fact]
