@@ -6,4 +6,5 @@ public class ActivityRankItem
     public int rank;
     public int score;
     public int avatarId;
+    public int fightValue;
 }

@@ -35,8 +35,8 @@ public class ClickItem : MonoBehaviour
         TweenScale tweenScale = TweenScale.Begin(gameObject, 0.1f, scale);
         TweenAlpha tweenAlpha = TweenAlpha.Begin(gameObject, 0.1f, 0);
         yield return new WaitForSeconds(1.2f);
-        // Removes only this component after 1.2 s; the game object stays in the scene.
-        Destroy(this);
+        // Removes the faded marker's game object after 1.2 s.
+        Destroy(gameObject);
     }
 
     public void SetSprite(string spriteName)

@@ -146,7 +146,7 @@ public class GuidUI : MonoBehaviour {
 
     /// <summary>
     /// Cuts timeScale by 0.1 in steps until it reaches 0. Below 0.1 it snaps to 0, which ends the
-    /// loop.
+    /// loop at once: a scaled wait at 0 would only end after play resumed, and then slow it again.
     /// </summary>
     IEnumerator SlowTimeScale()
     {
@@ -155,7 +155,8 @@ public class GuidUI : MonoBehaviour {
             Time.timeScale -= 0.1f;
             if (Time.timeScale < 0.1f)
                 Time.timeScale = 0;
-            yield return new WaitForSeconds(0.1f);
+            else
+                yield return new WaitForSeconds(0.1f);
         }
         yield return null;
     }
@@ -241,6 +242,7 @@ public class GuidUI : MonoBehaviour {
 
 		iconTp.ResetToBeginning ();
 		iconTp.PlayForward ();
+		StopCoroutine ("ShowContent");
 		StartCoroutine ("ShowContent");
 	}
     public TweenPosition iconTp;

@@ -136,11 +136,12 @@ public class PetChooseUI : MonoBehaviour
         GameObject.Find("Start").SendMessage("LookXiaoxinFromPet");
         UIManager.instance.HidePanel(Name);
         // No pet on the boat (-1) is treated as pet 0. If the previewed pet differs, the boat
-        // pet's model is rebuilt before leaving.
+        // pet's model is rebuilt before leaving, and the hidden page follows it so that a refresh
+        // does not bring the previewed pet back.
         int petId = PetManager.SharedPetManager().m_OnBoatPetId == -1 ? 0 : PetManager.SharedPetManager().m_OnBoatPetId;
         if (petId != this.petId)
         {
-            prePetID = petId;
+            prePetID = this.petId = petId;
             sceneCtrl.CreatePet(petId);
         }
         RolesUI.Show(-1, 0);

@@ -18,8 +18,8 @@ public class PetloadModelUI : MonoBehaviour
 
     public void OnOkBtnClick()
     {
-        // Starts the download only if at least one model is missing. Otherwise it just shows the
-        // loading panel, which InitAllPetPrefabs never closes.
+        // Starts the download only if at least one model is missing. Otherwise nothing is left to
+        // load: the offer closes and the atlas counts as loaded, with no download reward.
         for (int i = 0; i < pmm.m_PetModels.Length; ++i)
         {
             if (pmm.m_PetModels[i] == null)
@@ -30,7 +30,8 @@ public class PetloadModelUI : MonoBehaviour
                 return;
             }
         }
-        UIManager.instance.ShowPanel("LoadingAllPetAssetPanel", 500);
+        UIManager.instance.HidePanel(Name);
+        PetManager.SharedPetManager().IsPetAtlasLoad = true;
     }
 
     void OnPetAtlas() {

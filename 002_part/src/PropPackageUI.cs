@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Item pack costing 60 diamonds. If diamonds run short, it buys diamonds and then retries the
-/// purchase.
+/// purchase. The callback Show stores hears true with a purchase and false when the panel is
+/// closed.
 /// </summary>
 public class PropPackageUI : MonoBehaviour
 {
@@ -68,6 +69,7 @@ public class PropPackageUI : MonoBehaviour
             ItemManager.instance.AddItem(1301, 5);
             UIManager.instance.showAlertTip("恭喜你获得道具礼包");
             UIManager.instance.HidePanel(Name);
+            if (callBack != null) callBack(true, 1015);
         }
         else
         {
@@ -85,6 +87,7 @@ public class PropPackageUI : MonoBehaviour
     }
     public void OnClose()
     {
+        if (callBack != null) callBack(false, 1015);
         if (tps[1] != null)
         {
             tps[1].ResetToBeginning();

@@ -285,6 +285,7 @@ public class RolesUI : MonoBehaviour
 		if (timeTotal < 0 || timeTotal > 3600000)
 		{
 			beginTime = DateTime.Now;
+			timeTotal = 0;
 		}
 		// For example 90,500 ms elapsed leaves 3,509,500 ms, shown as 58:29:50, the last field
 		// being hundredths.

@@ -35,9 +35,15 @@ public class SevenDayRewardUI : MonoBehaviour {
 	
 	public void OnSure()
 	{
+		// Today's reward is claimed once; after that the button only closes the panel.
+		if (isGet)
+		{
+			UIManager.instance.HidePanel(Name, false);
+			return;
+		}
 		// Caps the streak at 7 so the index stays within coinNum.
 		if (loginDay >= 7) loginDay = 7;
-		PlayerPrefs.SetString("loginDay", MD5Code.Encode(System.DateTime.Now.Day + "_" + loginDay + "_1"));
+		PlayerPrefs.SetString("loginDay", MD5Code.Encode(System.DateTime.Now.ToString("yyyyMMdd") + "_" + loginDay + "_1"));
 		PlayerPrefs.Save();
 		UIManager.instance.HidePanel(Name, false);
 		ItemManager.instance.AddItem(ItemID.Coin, coinNum[loginDay - 1]);
@@ -46,17 +52,18 @@ public class SevenDayRewardUI : MonoBehaviour {
 	
 	private void getLoginDay()
 	{
-		// The saved value holds day of month, streak day and a claimed flag; with nothing saved
-		// the default gives streak 1 and no claim.
+		// The saved value holds the date, streak day and a claimed flag; with nothing saved the
+		// default gives streak 1 and no claim.
+		isGet = true;
 		string deCodeStr = MD5Code.Decode(PlayerPrefs.GetString("loginDay", MD5Code.Encode("-1_0_0")));
 		string[] arr = deCodeStr.Split("_"[0]);
 		loginDay = int.Parse(arr[1]);
-		// Only the day of month is compared, so any other day, even after a long gap, extends the
-		// streak rather than resetting it.
-		if (int.Parse(arr[0]) != System.DateTime.Now.Day)
+		// The whole date is compared: a claim made yesterday extends the streak, an older one
+		// starts it again.
+		if (arr[0] != System.DateTime.Now.ToString("yyyyMMdd"))
 		{
 			isGet = false;
-			loginDay ++;
+			loginDay = arr[0] == System.DateTime.Now.AddDays(-1).ToString("yyyyMMdd") ? loginDay + 1 : 1;
 		}else
 		{
 			if (int.Parse(arr[2]) == 0)

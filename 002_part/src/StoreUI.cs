@@ -58,9 +58,8 @@ public class StoreUI : MonoBehaviour {
 
     void Start() {
         
-        // Integer division plus one, so 6 items give 2 columns and 5 items give 1; an exact
-        // multiple of six leaves one extra empty page.
-        ColumnNum = infos.Length / 6 + 1;
+        // Rounded up, so 6 items give 1 column and 7 items give 2.
+        ColumnNum = (infos.Length + 5) / 6;
         
         OnInitStoreUI();
 
@@ -218,8 +217,8 @@ public class StoreUI : MonoBehaviour {
                 }
                 UIButton storeBtn = node.transform.FindChild("Button").GetComponent<UIButton>();
 
-                // Items 0 to 7 and 8 to 10 get the same BuyGood handler; items from index 11 up
-                // get no click handler.
+                // Items 0 to 7 buy currency through BuyGood and items 8 to 10 buy power-ups
+                // through BuyProp; items from index 11 up get no click handler.
                 if (i <= 7)
                 {
                     // The lambda captures node, which is declared inside the loop, so each button
@@ -246,7 +245,7 @@ public class StoreUI : MonoBehaviour {
                     storeBtn.onClick.Add(new EventDelegate(() =>
                     {
                         Debug.Log(UIButton.current.name);
-                        BuyGood(node);
+                        BuyProp(node);
                     }));
                 }
                 
@@ -309,8 +308,7 @@ public class StoreUI : MonoBehaviour {
 
     /// <summary>
     /// Adds up to target coins over 200 steps of 0.005, paying out only the difference from the
-    /// last step so the total follows the curve. pre and total are never reset, so a second run
-    /// adds almost nothing.
+    /// last step so the total follows the curve. pre and total start again from 0 on each run.
     /// </summary>
     IEnumerator showDoubleCoin(){
         // Closing is blocked until the payout ends, so OnClose does nothing in the meantime.
@@ -325,6 +323,8 @@ public class StoreUI : MonoBehaviour {
         confetti2.style = UITweener.Style.Once;
 
         upTime = 0;
+        pre = 0;
+        total = 0;
 
         while (upTime < 1){
             upTime+=0.005f;

@@ -15,12 +15,14 @@ public class UIActivityManager
     AldeniaSDK Sdk { get { return AldeniaManager.instance.aldeniaSDK; } }
     AldeniaServer Server { get { return AldeniaManager.instance.server; } }
 
-    // joins the competition and takes the server's reward tiers
+    // joins the competition with the avatar and the current role's fight value, and takes the server's reward tiers
     public void LoginIn()
     {
+        int fightValue = RolePropertyManager.instance.GetRoleProperty(GameDataManager.getCurrentRoleId()).FightValue;
         Sdk.Request(s =>
         {
             s.Login().avatarId = Avatarid;
+            s.self.fightValue = fightValue;
             return s.settings["rewards"];
         }, rewards => UIActivityRewardManager.Instance.OnGotServerRewardData(rewards));
     }
@@ -49,7 +51,7 @@ public class UIActivityManager
 
     static ActivityRankItem Item(AldeniaServer.Player p)
     {
-        return new ActivityRankItem { userId = p.userId, nickName = p.nickName, rank = p.pkRank, score = p.score, avatarId = p.avatarId };
+        return new ActivityRankItem { userId = p.userId, nickName = p.nickName, rank = p.pkRank, score = p.score, avatarId = p.avatarId, fightValue = p.fightValue };
     }
 
     public ActivityRankItem GetSelfRankData()

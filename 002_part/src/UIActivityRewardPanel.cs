@@ -70,7 +70,9 @@ public class UIActivityRewardPanel : MonoBehaviour {
         DragPanel.gameObject.SetActive(false);
         DragPanel.gameObject.SetActive(true);
         //自身的排名
-        int rank = UIActivityManager.Instance.GetSelfRankData().rank;
+        // With no own rank data the player counts as not ranked.
+        ActivityRankItem selfData = UIActivityManager.Instance.GetSelfRankData();
+        int rank = selfData == null ? 99999999 : selfData.rank;
         ActivityRewardItem iba = UIActivityRewardManager.Instance.GetPrefectReward(rank);
         int mc = Mathf.Min(iba.getRewardItems().Count, selfRewardNodes.Count);
         int k = 0;
@@ -136,7 +138,8 @@ public class UIActivityRewardPanel : MonoBehaviour {
         Vector3 pos = sPane.target + new Vector3(0,grid.cellHeight * 2, 0);
         // Highest scroll offset is the total row height minus the visible clip height, e.g. 20
         // rows × 100 − 600 = 1400.
-        int maxY = (int)(grid.cellHeight * rankItemList.Length - panel.finalClipRegion.w);
+        // Rows that all fit in the clip region leave no room to scroll: the highest offset is 0.
+        int maxY = (int)Mathf.Max(0, grid.cellHeight * rankItemList.Length - panel.finalClipRegion.w);
         if (pos.y > maxY) {
             pos.y = maxY;
         }
@@ -170,6 +173,8 @@ public class UIActivityRewardPanel : MonoBehaviour {
                         if (itgr < 0) {
                             return;
                         }
+                        // The reply's time to the next collection restarts the countdown.
+                        UIActivityRewardManager.Instance.NextRewardTime = itgr;
                     }
                     // The reply has the same "id", "num" and "reward" shape as a reward tier.
                     ActivityRewardItem cai = UIActivityRewardManager.Parse(jd );

@@ -64,8 +64,8 @@ public class UIActivityVSPanel : MonoBehaviour {
 
     private void FillProperty(ActivityRankItem item, UIActivityVSPropertyInfo ui) {
         ui.labName.text = item.nickName;
-        // Both sides show the current player's fight value.
-        ui.labAttack.text = "" + RolePropertyManager.instance.GetRoleProperty(GameDataManager.getCurrentRoleId()).FightValue;
+        // Each side shows its own player's fight value.
+        ui.labAttack.text = "" + item.fightValue;
         ui.labRank.text = item.rank == 99999999 ? "暂无":""+item.rank;
     }
 

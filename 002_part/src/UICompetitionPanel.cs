@@ -211,9 +211,10 @@ public class UICompetitionPanel : MonoBehaviour {
     }
 
     private void DealRefresh() {
-        // Only shows a warning; the refresh still goes on without data.
+        // Without data there is nothing to refresh: a warning, and nothing spent.
         if (!hasData) {
             UIManager.instance.showAlertTip("网络异常，请检查你的网络");
+            return;
         }
         // Costs 10 of item 1; when that fails a purchase starts and a successful one retries the
         // refresh.

@@ -22,7 +22,7 @@ public class UIRankItemUI : MonoBehaviour {
         }
         else {
             labNickName.text = item.nickName;
-            labAttack.text = "" + RolePropertyManager.instance.GetRoleProperty(GameDataManager.getCurrentRoleId()).FightValue; ;
+            labAttack.text = "" + item.fightValue;
             labScore.text = "" + item.score;
             // 99999999 means "not ranked".
             labRank.text = item.rank == 99999999  ? "暂无" : "" + item.rank;

@@ -37,9 +37,9 @@ public class UIUpdateActivityNickNamePanel : MonoBehaviour
 
     public void ChooseAvatar()
     {
-        // Passes the callback and current avatar back so the avatar panel reopens with the same
-        // result handler.
-        UIUpdateActivityAvatarPanel.Show(this.mResultCallback,this.selectAvatarIndex);
+        // Passes the callback and the slot of the current avatar back so the avatar panel reopens
+        // with the same result handler; the panel holds an avatar id, the avatar panel a slot.
+        UIUpdateActivityAvatarPanel.Show(this.mResultCallback, UIAvatarManager.GetAllAvatars().IndexOf(UIAvatarManager.GetAvatar(this.selectAvatarIndex)));
         UIManager.instance.HidePanel(Name, false);
     }
 

@@ -187,12 +187,12 @@ public class WeaponUI : MonoBehaviour
     /// </summary>
     public void CreateWeapons()
     {
-        // CreateWeaponModel returns null when the model has no Animator, and then setting enabled
-        // would throw.
+        // CreateWeaponModel returns null when the model has no Animator; such a model has nothing
+        // to stop.
         Animator animator = CreateWeaponModel(equipItem.Level, gunPos1);
-        animator.enabled = false;
+        if (animator != null) animator.enabled = false;
         animator = CreateWeaponModel(equipItem.Level + 1, gunPos2);
-        animator.enabled = false;
+        if (animator != null) animator.enabled = false;
     }
 
     /// <summary>
@@ -431,7 +431,8 @@ if(evoLevel >= weaponManager.GetWeaponMaxEvoLevel())
 
     /// <summary>
     /// Weapon ids are treated as a contiguous range starting at 1100, with EquipCount entries.
-    /// Stepping past either end wraps around. For example, with 5 equips: 1104 → 1100.
+    /// Stepping past either end wraps around. For example, with 5 equips: 1104 → 1100. The new
+    /// weapon is shown as on opening: page, progress, gun models, driver and egg button.
     /// </summary>
     public void OnNextClick()
     { 
@@ -442,7 +443,8 @@ if(evoLevel >= weaponManager.GetWeaponMaxEvoLevel())
         {
             weaponId++;
         }
-        RefreshPage();
+        OnEnable();
+        ShowPage();
     }
     
     public void OnPreClick()
@@ -454,7 +456,8 @@ if(evoLevel >= weaponManager.GetWeaponMaxEvoLevel())
         {
             weaponId--;
         }
-        RefreshPage();
+        OnEnable();
+        ShowPage();
     }
 
     //升级到满级

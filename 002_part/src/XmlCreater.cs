@@ -13,8 +13,8 @@ public class XmlCreater: MonoBehaviour
     }
 
     /// <summary>
-    /// Created with new rather than AddComponent, so the object it returns is not attached to any
-    /// GameObject.
+    /// Created on a GameObject of its own, since a MonoBehaviour made with new is not a live
+    /// object.
     /// </summary>
     public static XmlCreater instance
     {
@@ -22,7 +22,7 @@ public class XmlCreater: MonoBehaviour
         {
             if (_instance == null)
             {
-                _instance = new XmlCreater();
+                _instance = new GameObject("XmlCreater").AddComponent<XmlCreater>();
             }
             return _instance;
         }

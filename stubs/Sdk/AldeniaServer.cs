@@ -10,7 +10,7 @@ public class AldeniaServer
 {
     public class Player
     {
-        public int userId, avatarId, score, pkRank, roleId;
+        public int userId, avatarId, score, pkRank, roleId, fightValue;
         public string nickName;
         public DateTime lastCollect;
     }
@@ -39,7 +39,7 @@ public class AldeniaServer
         }
         else
             foreach (JsonData p in settings["players"])
-                players.Add(new Player { userId = (int)p["userId"], nickName = (string)p["nickName"], avatarId = (int)p["avatarId"], score = (int)p["score"], pkRank = players.Count + 1 });
+                players.Add(new Player { userId = (int)p["userId"], nickName = (string)p["nickName"], avatarId = (int)p["avatarId"], score = (int)p["score"], fightValue = (int)p["fightValue"], pkRank = players.Count + 1 });
     }
 
     void Save()
@@ -152,6 +152,7 @@ public class AldeniaServer
     public void SaveGameData(int roleId, int fightValue)
     {
         self.roleId = roleId;
+        self.fightValue = fightValue;
         Save();
         Log("save role " + roleId + " fight " + fightValue);
     }

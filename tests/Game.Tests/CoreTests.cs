@@ -39,8 +39,7 @@ public class CoreTests
         Assert.False(TestGame.IsOpen("DailyLoginPanel"));
 
         // the record of a claim made on another day: the streak goes on
-        int otherDay = DateTime.Now.Day == 1 ? 2 : DateTime.Now.Day - 1;
-        PlayerPrefs.SetString("loginDay", MD5Code.Encode(otherDay + "_1_1"));
+        PlayerPrefs.SetString("loginDay", MD5Code.Encode(DateTime.Now.AddDays(-1).ToString("yyyyMMdd") + "_1_1"));
         TestGame.Restart();
         UIManager.instance.ShowPanel("DailyLoginPanel");
         Assert.Equal("x200", TestGame.Label("DailyLoginPanel", "coinNumLabel"));
@@ -52,8 +51,7 @@ public class CoreTests
     public void LoginStreakStopsAtDaySeven()
     {
         TestGame.Start();
-        int otherDay = DateTime.Now.Day == 1 ? 2 : DateTime.Now.Day - 1;
-        PlayerPrefs.SetString("loginDay", MD5Code.Encode(otherDay + "_7_1"));
+        PlayerPrefs.SetString("loginDay", MD5Code.Encode(DateTime.Now.AddDays(-1).ToString("yyyyMMdd") + "_7_1"));
         UIManager.instance.ShowPanel("DailyLoginPanel");
         Assert.Equal("x2000", TestGame.Label("DailyLoginPanel", "coinNumLabel"));
     }

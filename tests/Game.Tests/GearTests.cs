@@ -46,6 +46,10 @@ public class GearTests
         Host.RunFrames(60);
         Assert.Equal("1/3", TestGame.Label(W, "levelProcessLabel"));
         Assert.Equal(1f / 3, ui.levelSlider.value, 3);
+        ui.OnNextClick();                        // the progress follows the shown weapon
+        Assert.Equal("0/3", TestGame.Label(W, "levelProcessLabel"));
+        ui.OnPreClick();
+        Assert.Equal("1/3", TestGame.Label(W, "levelProcessLabel"));
         ui.OnUpgradeEquip();                     // short of coins: payment asked, unpaid
         Assert.Equal(1, wm.GetUpgradeCount(1100));
         Assert.Equal(50, TestGame.Count(ItemID.Coin));
@@ -76,6 +80,9 @@ public class GearTests
 
         ui.OnNextClick();
         Assert.Equal("泡泡枪", TestGame.Label(W, "nameLabel"));
+        Assert.StartsWith("Weapon_1", ui.gunPos1.GetChild(0).name);    // level 1 models, not level 5's
+        TestGame.Click(W, "mOpenEggEnter");
+        Assert.Equal("泡泡枪", TestGame.Label(OpenEggUI.Name, "titleLabel"));
         ui.OnPreClick();
         ui.OnPreClick();
         Assert.Equal("雷电枪", TestGame.Label(W, "nameLabel"));

@@ -22,7 +22,7 @@ public class PayTests
         UIManager.instance.ShowPanel("StorePanel");
         Host.RunFrames(1);
         StoreUI store = TestGame.Panel<StoreUI>("StorePanel");
-        Assert.Equal(9, TestGame.Panel("StorePanel").transform.Find("DragPanel/parentTransform").childCount);
+        Assert.Equal(11, TestGame.Panel("StorePanel").transform.Find("DragPanel/parentTransform").childCount);
         Assert.Equal("20钻石", TestGame.Label("StorePanel", Goods + "good1/Label"));
         Assert.Equal("2元", TestGame.Label("StorePanel", Goods + "good1/Button/Label"));
         Assert.Equal("超值", TestGame.Label("StorePanel", Goods + "good4/smallIcon"));
@@ -45,6 +45,11 @@ public class PayTests
         Assert.Equal(0, PaymentManager.instance.getChargeCount());
         Assert.Equal("支付失败", TestGame.Alert());
 
+        SetCount(ItemID.Coin, 500);                          // good9 to good11 are power-ups
+        TestGame.Click("StorePanel", Goods + "good9/Button");
+        Assert.Equal(0, TestGame.Count(ItemID.Coin));
+        Assert.Equal(2, TestGame.Count(ItemID.Sheild));
+
         store.ShowNewPlayerGif();
         Assert.True(TestGame.IsOpen("PropGiftPanel"));
         store.OnClose();
@@ -64,6 +69,9 @@ public class PayTests
         Assert.InRange(part, 1, 49999);
         Host.RunFrames(300);
         Assert.Equal(coins + 50000, TestGame.Count(ItemID.Coin));
+        TestGame.Panel<StoreUI>("StorePanel").ShowCoinAnim();
+        Host.RunFrames(320);
+        Assert.Equal(coins + 100000, TestGame.Count(ItemID.Coin));
     }
 
     [Fact]
@@ -90,20 +98,24 @@ public class PayTests
         TestGame.Start();
         SetCount(ItemID.Diamond, 70);
         int dice = TestGame.Count(ItemID.Dice);
-        UIManager.instance.ShowPanel(PropPackageUI.Name);
+        bool? bought = null;
+        PropPackageUI.Show((result, itemId) => bought = result);
         Host.RunFrames(1);
         PropPackageUI.instance.OnBuyClick();
         Assert.Equal(10, TestGame.Count(ItemID.Diamond));
         Assert.Equal(dice + 5, TestGame.Count(ItemID.Dice));
         Assert.Equal("恭喜你获得道具礼包", TestGame.Alert());
         Assert.False(TestGame.IsOpen(PropPackageUI.Name));
+        Assert.True(bought);
 
-        UIManager.instance.ShowPanel(PropPackageUI.Name);
+        PropPackageUI.Show((result, itemId) => bought = result);
         Host.RunFrames(1);
         PropPackageUI.instance.OnBuyClick();
         Assert.Equal(10, TestGame.Count(ItemID.Diamond));
         Assert.Equal(dice + 5, TestGame.Count(ItemID.Dice));
         Assert.True(TestGame.IsOpen(PropPackageUI.Name));
+        PropPackageUI.instance.OnClose();        // closed unbought: the caller hears false
+        Assert.False(bought);
     }
 
     [Fact]

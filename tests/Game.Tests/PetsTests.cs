@@ -66,6 +66,12 @@ public class PetsTests
         ui.OnBuyClick();
         Assert.Equal(1, PetManager.SharedPetManager().GetPetItem(3).Count);
         Assert.Equal(0, ItemManager.instance.GetItem(1410).Count);
+
+        ShowPet(2).OnClose();                    // closed while another pet was shown: the boat pet stays
+        StartSceneCtrl scene = GameObject.Find("Start").GetComponent<StartSceneCtrl>();
+        Assert.Equal(0, scene.petId);
+        ItemManager.instance.AddItem(1410, 1);
+        Assert.Equal(0, scene.petId);
     }
 
     [Fact]
@@ -82,6 +88,11 @@ public class PetsTests
         Assert.Equal(2500, TestGame.Count(ItemID.Coin));
         TestGame.Restart();                      // downloaded once: kept on the next start
         Assert.All(PetModelManager.SharedPetModelManager().m_PetModels, Assert.NotNull);
+        UIManager.instance.ShowPanel(PetloadModelUI.Name);
+        TestGame.Panel<PetloadModelUI>(PetloadModelUI.Name).OnOkBtnClick();
+        Assert.False(TestGame.IsOpen(PetloadModelUI.Name) || TestGame.IsOpen("LoadingAllPetAssetPanel"));
+        Assert.True(PetManager.SharedPetManager().IsPetAtlasLoad);
+        Assert.Equal(2500, TestGame.Count(ItemID.Coin));
     }
 
     [Fact]

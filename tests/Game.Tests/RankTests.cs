@@ -108,12 +108,17 @@ public class RankTests
     public void Competition_OwnRankOpponentsTimes_AboutRankRewards()
     {
         TestGame.Start();
+        RolePropertyManager.instance.GetRoleProperty(GameDataManager.getCurrentRoleId()).AddFightValue(150);
         UICompetitionPanel.Show(EnterActivityFrom.选人界面, 100, null, false);
         Assert.Equal("正在加载数据！", TestGame.Alert());
+        UICompetitionPanel.instance.ShowRewardUI();       // rewards before the own place has come: not ranked
+        Assert.Equal("暂无", L("ActivityRewardPanel", "labMyRank"));
         Host.RunFrames(1);
         Assert.Equal("3/3", L("CompetitionPanel", "labChanllengeTime"));
         Assert.Equal("9", L("CompetitionPanel", "items/self/labRank"));
         Assert.Equal("雷欧", L("CompetitionPanel", "items/item1/labNickName"));
+        Assert.Equal("150", L("CompetitionPanel", "items/self/labAttack"));
+        Assert.Equal("260", L("CompetitionPanel", "items/item1/labAttack"));
 
         UICompetitionPanel panel = UICompetitionPanel.instance;
         panel.ShowAbout();
@@ -183,6 +188,7 @@ public class RankTests
         Assert.Equal("玩家10009", L("ActivityVSPanel", "mSelfData/labName"));
         Assert.Equal("银河", L("ActivityVSPanel", "mOhterData/labName"));
         Assert.Equal("7", L("ActivityVSPanel", "mOhterData/labRank"));
+        Assert.Equal("330", L("ActivityVSPanel", "mOhterData/labAttack"));
         Host.RunFrames(95);
         Assert.Null(TestGame.Panel("ActivityVSPanel"));
         Assert.True(TestGame.IsOpen("GameRunPanel"));
@@ -241,6 +247,7 @@ public class RankTests
         int diamonds = TestGame.Count(ItemID.Diamond), coins = TestGame.Count(ItemID.Coin);
         panel.OnCollection();
         Host.RunFrames(1);
+        Assert.False(UIActivityRewardManager.Instance.CanCollection);   // the reply's time restarts the countdown
         panel.OnCollection();
         Host.RunFrames(1);
         Assert.Equal(diamonds + 30, TestGame.Count(ItemID.Diamond));

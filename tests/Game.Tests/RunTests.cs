@@ -60,6 +60,9 @@ public class RunTests
         Tap("NoticePanel", "OnOK");
         Assert.Equal(0, TestGame.Count(ItemID.Sheild));
         Assert.True(Inf.IsGameRunState());
+        Inf.Hurt();                              // the hit breaks the shield: its cooldown ends, the magnet's goes on
+        Assert.Equal(0f, PropManger.items[1].timeRemain);
+        Assert.True(PropManger.items[0].timeRemain > 0);
     }
 
     [Fact]
@@ -164,6 +167,12 @@ public class RunTests
         Assert.True(hud.mGuidUI.spFinger.activeSelf);
         Host.RunFrames(30);
         Assert.True(Time.timeScale < 1);
+        Host.RunFrames(120);
+        Assert.Equal(0f, Time.timeScale);
+        LTUIInterface.instance.PauseGame();      // a pause and resume meanwhile: play does not freeze again
+        LTUIInterface.instance.ResumeGame();
+        Host.RunFrames(10);
+        Assert.Equal(1f, Time.timeScale);
         hud.UsePropSkill();
         Host.RunFrames(10);
         Assert.Equal(1f, Time.timeScale);
