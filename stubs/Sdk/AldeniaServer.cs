@@ -1,4 +1,4 @@
-// Stand-in for the Aldenia account/rank/competition server: players, nicknames, scores, competition places and reward clocks kept in a file beside the saved data (PlayerPrefs.aldenia.json), seeded from Resources/sdk/aldenia.json; no network.
+// Stand-in for the Aldenia account/rank/competition server: players, nicknames, scores, fight values, competition places and reward clocks kept in a file beside the saved data (PlayerPrefs.aldenia.json), seeded from Resources/sdk/aldenia.json; no network.
 using System;
 using System.Collections.Generic;
 using System.IO;
