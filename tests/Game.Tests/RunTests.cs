@@ -60,7 +60,10 @@ public class RunTests
         Tap("NoticePanel", "OnOK");
         Assert.Equal(0, TestGame.Count(ItemID.Sheild));
         Assert.True(Inf.IsGameRunState());
+        ItemManager.instance.AddItem(ItemID.Sheild, 1);
+        Tap("GameRunPanel", "UseShield");
         Inf.Hurt();                              // the hit breaks the shield: its cooldown ends, the magnet's goes on
+        Assert.Equal(1, Inf.life);
         Assert.Equal(0f, PropManger.items[1].timeRemain);
         Assert.True(PropManger.items[0].timeRemain > 0);
     }
