@@ -24,10 +24,10 @@ public class ClickItem : MonoBehaviour
 
     public void ClickDestroy()
     {
-        StartCoroutine(HidenAfterTween());
+        StartCoroutine(HideAfterTween());
     }
 
-    IEnumerator HidenAfterTween()
+    IEnumerator HideAfterTween()
     {
 
         // Grows to 1.5 times its size while fading to transparent over 0.1 s.
@@ -58,17 +58,17 @@ public class ClickItem : MonoBehaviour
     public void Updata()
     {
         // Real time ignores Time.timeScale, so a paused game still ages the marker.
-        float now = Time.realtimeSinceStartup - startTime;
-        if (now > lifeTime)
+        float elapsed = Time.realtimeSinceStartup - startTime;
+        if (elapsed > lifeTime)
         {
             isShow = false;
         }
-        else if (now > (lifeTime * 2) / 3)
+        else if (elapsed > (lifeTime * 2) / 3)
         {
             SetSprite("gq_bossdianjihuang");
         }
 
-        else if (now > lifeTime / 3)
+        else if (elapsed > lifeTime / 3)
         {
             SetSprite("gq_bossdianjihong");
         }

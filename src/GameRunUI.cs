@@ -82,7 +82,7 @@ public class GameRunUI : MonoBehaviour {
     public GameObject comboRewardPos;
     int curWaveId = -1;
     int totalWave = 0;
-    bool hasTowerToturialCache = false;
+    bool hasTowerTutorialCache = false;
     public int[] waveWaitTime;
     float timeDistanceFromWave = 0;
     int comboCount = 0;
@@ -119,22 +119,22 @@ public class GameRunUI : MonoBehaviour {
     private void InitPropManager() {
         PropManger.Clear();
         //道具1.磁铁
-        PropItem item = new PropItem();
-        item.itemId = ItemID.Magnet;
-        item.type = PropType.Magnet;
-        item.spLogo = MagnetCDIcon;
-        item.labPropNum = magnetNum;
-        item.Reset();
-        PropManger.AddPropItem(item);
+        PropItem magnetItem = new PropItem();
+        magnetItem.itemId = ItemID.Magnet;
+        magnetItem.type = PropType.Magnet;
+        magnetItem.spLogo = MagnetCDIcon;
+        magnetItem.labPropNum = magnetNum;
+        magnetItem.Reset();
+        PropManger.AddPropItem(magnetItem);
         propCount++;
         //护盾
-        PropItem item1 = new PropItem();
-        item1.itemId = ItemID.Sheild;
-        item1.type = PropType.Shield;
-        item1.spLogo = ShieldCDIcon;
-        item1.labPropNum = shieldNum;
-        item1.Reset();
-        PropManger.AddPropItem(item1);
+        PropItem shieldItem = new PropItem();
+        shieldItem.itemId = ItemID.Sheild;
+        shieldItem.type = PropType.Shield;
+        shieldItem.spLogo = ShieldCDIcon;
+        shieldItem.labPropNum = shieldNum;
+        shieldItem.Reset();
+        PropManger.AddPropItem(shieldItem);
         propCount++;
     }
 
@@ -155,7 +155,7 @@ public class GameRunUI : MonoBehaviour {
         _camera = Camera.main;
         ltuiInterface = LTUIInterface.instance;
         Flush();
-        InitHideObeject();
+        InitHideObject();
         // PropManger is reset on every enable, but its items are only added once, in Start.
         PropManger.Reset();
         mGuidUI.InitShowCount();
@@ -168,7 +168,7 @@ public class GameRunUI : MonoBehaviour {
         towerSliderValue = 0;
         RefreshSkillBtn();
         UpdateWeaponLevel();
-        hasTowerToturialCache = ltuiInterface.IsTowerTutorial;
+        hasTowerTutorialCache = ltuiInterface.IsTowerTutorial;
     }
     //武器升级后刷新
     void OnRoleUpgradeResult(object sender, GameEvent _evt) {
@@ -210,7 +210,7 @@ public class GameRunUI : MonoBehaviour {
         normalSkill.transform.localPosition = new Vector3(170, 0, 0);
     }
 
-    void InitHideObeject() {
+    void InitHideObject() {
         targetEnemy.SetActive(false);
         mGuidUI.rlContent.SetActive(false);
         cross.SetActive(false);
@@ -236,7 +236,7 @@ public class GameRunUI : MonoBehaviour {
         yield return null;
     }
 
-    void ShowDistancePanel(int miter) {
+    void ShowDistancePanel(int meters) {
     }
 
     public void ShowBlankView(float time) {
@@ -368,9 +368,9 @@ public class GameRunUI : MonoBehaviour {
             towerSlider.value = Mathf.Lerp(towerSlider.value, towerSliderValue, Time.deltaTime * 3);
         }
 
-        // hasTowerToturialCache is read once in OnEnable, so the per-frame wave timer only runs in
+        // hasTowerTutorialCache is read once in OnEnable, so the per-frame wave timer only runs in
         // runs that started as tower tutorials.
-        if(hasTowerToturialCache)
+        if(hasTowerTutorialCache)
         {
             if (curWaveId > 0) {
                 if (ltuiInterface.IsGameRunState() && ltuiInterface.IsTowerTutorial) {
@@ -475,8 +475,8 @@ public class GameRunUI : MonoBehaviour {
             return;
         }
         //无敌状态中不能使用技能
-        int skillVal = GameDataManager.getVali(G_DataType.I_CHEAT_INVINCIBLE);
-        if (skillVal == 1) {
+        int invincibleCheat = GameDataManager.getVali(G_DataType.I_CHEAT_INVINCIBLE);
+        if (invincibleCheat == 1) {
             return;
         }
         equipId = EquipmentManager.instance.GetEquipidByRole(GameDataManager.getVali(G_DataType.I_ROLE_ID));
@@ -497,8 +497,8 @@ public class GameRunUI : MonoBehaviour {
             }
             equipItem = ItemManager.instance.GetItem(equipId);
             if (equipItem.Count > 0) {
-                bool rs = LTUIInterface.instance.mInf.UseSkill(4, 1, ref equipSkillCdTime);
-                if (rs) {
+                bool skillUsed = LTUIInterface.instance.mInf.UseSkill(4, 1, ref equipSkillCdTime);
+                if (skillUsed) {
                     MusicManager.instance.PlayRoleSkill(GameDataManager.getCurrentRoleIndex());
                     equipSkillCdTime = EquipmentManager.instance.GetCurEquipCD();
                     equipRemainTime = equipSkillCdTime;
@@ -758,7 +758,7 @@ public class GameRunUI : MonoBehaviour {
     void UpdateDiamond() {
 
     }
-    TweenPosition[] towertps;
+    TweenPosition[] towerAlertTweens;
     public void ShowTowerSkillModel()
     {
         //隐藏自由模式的 技能
@@ -766,40 +766,40 @@ public class GameRunUI : MonoBehaviour {
         TweenPosition.Begin(towerSkill, 2f, new Vector3(0, 170, 0));
         towerSliderObj.SetActive(true);
     }
-    public void ShowTowerAlertLabel(int weaveId, int monsterNum, int maxWave)
+    public void ShowTowerAlertLabel(int waveId, int monsterNum, int maxWave)
     {
-        towertps = towerAlertObj.GetComponents<TweenPosition>();
+        towerAlertTweens = towerAlertObj.GetComponents<TweenPosition>();
         towerAlertObj.gameObject.SetActive(true);
-        towertps[0].ResetToBeginning();
-        towertps[0].PlayForward();
-        bool isEnd = weaveId == maxWave;
+        towerAlertTweens[0].ResetToBeginning();
+        towerAlertTweens[0].PlayForward();
+        bool isEnd = waveId == maxWave;
         if (isEnd) {
             towerAlertLabel.text = "最后一波敌人即将来临";
         } else {
-            towerAlertLabel.text = "第" + weaveId + "波敌人即将来临";
+            towerAlertLabel.text = "第" + waveId + "波敌人即将来临";
         }
         totalWave = maxWave;
-        nowTowerIndex = weaveId;
-        waveLabel.text = (weaveId - 1) + "/" + maxWave;
+        nowTowerIndex = waveId;
+        waveLabel.text = (waveId - 1) + "/" + maxWave;
         // Progress counts only the waves already finished. For example, the alert for wave 3 of 5
         // shows "2/5" and sets the slider target to 0.4. Update then eases the slider toward this
         // value.
-        towerSliderValue = (float)(weaveId - 1) / maxWave;
+        towerSliderValue = (float)(waveId - 1) / maxWave;
         curWaveKillMonster = 0;
         curWaveMonsterNum = monsterNum;
-        // The value is clamped to 1 in case weaveId passes maxWave + 1.
+        // The value is clamped to 1 in case waveId passes maxWave + 1.
         if (towerSliderValue >= 1) {
             towerSliderValue = 1;
         }
         if(ltuiInterface.IsTowerTutorial)
         {
-            curWaveId = weaveId;
+            curWaveId = waveId;
             timeDistanceFromWave = 0;
         }
     }
     public void OnTowerAlertHaf() {
-        towertps[1].ResetToBeginning();
-        towertps[1].PlayForward();
+        towerAlertTweens[1].ResetToBeginning();
+        towerAlertTweens[1].PlayForward();
     }
     //隐藏塔防模式的提示
     public void HideTowerAlertLabel() {
@@ -1024,18 +1024,18 @@ public class GameRunUI : MonoBehaviour {
         if (killSpritePrefab == null) {
             return;
         }
-        GameObject kilObj = NGUITools.AddChild(killPos, killSpritePrefab);
-        UISprite spKill = kilObj.GetComponent<UISprite>();
+        GameObject killObj = NGUITools.AddChild(killPos, killSpritePrefab);
+        UISprite spKill = killObj.GetComponent<UISprite>();
         spKill.spriteName = killSpriteName[Random.Range(0, killSpriteName.Length)];
         spKill.MakePixelPerfect();
         int posX = Random.Range(-killRectX,killRectX);
         int posY = Random.Range(-killRectY,killRectY);
         spKill.transform.localPosition = new Vector3(posX, posY, 0);
-        int ea = Random.Range(5, 15);
+        int tiltAngle = Random.Range(5, 15);
         // Labels on the right tilt one way and labels on the left tilt the other, each by 5 to 14
         // degrees.
-        spKill.transform.localEulerAngles = new Vector3(0,0,posX > 0 ? ea : -ea);
-        TweenPosition.Begin(kilObj, 0.2f, new Vector3(posX, posY + killMoveDistance, 0));
+        spKill.transform.localEulerAngles = new Vector3(0,0,posX > 0 ? tiltAngle : -tiltAngle);
+        TweenPosition.Begin(killObj, 0.2f, new Vector3(posX, posY + killMoveDistance, 0));
     }
 
     public string[] killSpriteName;
@@ -1046,14 +1046,14 @@ public class GameRunUI : MonoBehaviour {
 
     public GameObject bulletDemage;
 
-    public void ShowBulletDamage(int demage,Vector3 position, bool isCrit) {
-        GameObject obj = NGUITools.AddChild(this.gameObject, bulletDemage);
+    public void ShowBulletDamage(int damage,Vector3 position, bool isCrit) {
+        GameObject damageObj = NGUITools.AddChild(this.gameObject, bulletDemage);
         Vector3 posV = _camera.WorldToScreenPoint(position);
-        obj.transform.localPosition = new Vector3((posV.x - Screen.width * 0.5f) * screenXScale, posV.y * screenYScale - 640, 0);
-        UILabel bulletLabel = obj.GetComponent<UILabel>();
+        damageObj.transform.localPosition = new Vector3((posV.x - Screen.width * 0.5f) * screenXScale, posV.y * screenYScale - 640, 0);
+        UILabel bulletLabel = damageObj.GetComponent<UILabel>();
         if (bulletLabel != null) {
             bulletLabel.color = isCrit ? Color.red :Color.yellow;
-            bulletLabel.text = demage + "";
+            bulletLabel.text = damage + "";
         }
     }
 

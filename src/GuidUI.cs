@@ -54,33 +54,33 @@ public class GuidUI : MonoBehaviour {
         }else if(Input.GetKeyDown(KeyCode.D)){
             EndTowerTutorial();
         }
-        int touchc = Input.touchCount;
-        if (touchc == 0)
+        int touchCount = Input.touchCount;
+        if (touchCount == 0)
         {
             mouse = Vector2.zero;
             // Only a fresh touch, after every finger has been lifted, can end the tutorial.
             activeT = true;
         }
-        else if (touchc == 1 && activeT)
+        else if (touchCount == 1 && activeT)
         {
-            Touch toucha = Input.GetTouch(0);
+            Touch touch = Input.GetTouch(0);
             if (mouse != Vector2.zero)
             {
-                Vector2 a = toucha.position;
+                Vector2 pos = touch.position;
 
-                float c = Vector2.Dot(mouseUp, (a - mouse).normalized);
+                float dot = Vector2.Dot(mouseUp, (pos - mouse).normalized);
 
                 // The dot product with up is the cosine to vertical. Staying within 0.6 keeps the
                 // swipe about 53 degrees or less from horizontal.
-                if (c > -angleValue && c < angleValue)
+                if (dot > -angleValue && dot < angleValue)
                 {
-                    if (mouse.x - a.x >= length)
+                    if (mouse.x - pos.x >= length)
                     {
  
                         EndTowerTutorial();
                         activeT = false;
                         return;
-                    }else if(a.x - mouse.x >= length){
+                    }else if(pos.x - mouse.x >= length){
 
                         EndTowerTutorial();
                         activeT = false;
@@ -90,7 +90,7 @@ public class GuidUI : MonoBehaviour {
             }
             else
             {
-                mouse = toucha.position;
+                mouse = touch.position;
             }
         }
 	}

@@ -44,18 +44,18 @@ public class TutorialUI : MonoBehaviour
     /// Show's wait for duration is the last step and nothing follows it, so panels stay up until
     /// Hide runs.
     /// </summary>
-    public void ShowWithDuration(Gesture id = Gesture.Left,GameObject _clickTarget = null, float _duration = 2)
+    public void ShowWithDuration(Gesture gesture = Gesture.Left,GameObject _clickTarget = null, float _duration = 2)
     {
         duration = _duration;
         clickTarget = _clickTarget;
-        StartCoroutine("Show",id);
+        StartCoroutine("Show",gesture);
     }
 
-    public IEnumerator Show(Gesture id)
+    public IEnumerator Show(Gesture gesture)
     {
 
         Hide();
-        switch(id)
+        switch(gesture)
         {
             case Gesture.Left:
             ShowLeft();

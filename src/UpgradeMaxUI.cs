@@ -17,7 +17,7 @@ public class UpgradeMaxUI : MonoBehaviour
     private GameObject boat;
     public int roleId;
     private Item mRole;
-    private GameObject player1;
+    private GameObject roleModel;
     public UILabel maxCoinAttrLabel;
     public UILabel maxPropAttrLabel;
 	
@@ -92,18 +92,18 @@ public class UpgradeMaxUI : MonoBehaviour
     {
         // The previous preview model is destroyed first so that repeated Flush calls leave only
         // one model on the boat.
-        if (player1 != null)
-            GameObject.Destroy(player1);
+        if (roleModel != null)
+            GameObject.Destroy(roleModel);
      
-        player1 = RoleManager.instance.getRoleModel(roleId);
-        player1.SendMessage("createSkateBoard", level, SendMessageOptions.DontRequireReceiver);
-        player1.SendMessage("hideWaterParticle", SendMessageOptions.DontRequireReceiver);
+        roleModel = RoleManager.instance.getRoleModel(roleId);
+        roleModel.SendMessage("createSkateBoard", level, SendMessageOptions.DontRequireReceiver);
+        roleModel.SendMessage("hideWaterParticle", SendMessageOptions.DontRequireReceiver);
         // Random.Range on ints excludes the upper bound, so the idle animation argument is always
         // 1 or 2.
-        player1.SendMessage("playIdleAni", UnityEngine.Random.Range(1, 3));
-        if (player1 != null)
+        roleModel.SendMessage("playIdleAni", UnityEngine.Random.Range(1, 3));
+        if (roleModel != null)
         {
-            AddRoleOnBoatPos(player1, boat.transform);
+            AddRoleOnBoatPos(roleModel, boat.transform);
         }
     }
 
@@ -114,11 +114,11 @@ public class UpgradeMaxUI : MonoBehaviour
         role.transform.localRotation = Quaternion.identity;
         role.transform.localScale = Vector3.one;
 
-        Renderer[] roles = role.GetComponentsInChildren<Renderer>();
-        foreach (Renderer a in roles)
+        Renderer[] renderers = role.GetComponentsInChildren<Renderer>();
+        foreach (Renderer r in renderers)
         {
             // Every renderer is moved to the UI layer so the model shows in the panel's camera.
-            a.gameObject.layer = LayerMask.NameToLayer("UI");
+            r.gameObject.layer = LayerMask.NameToLayer("UI");
         }
     }
 

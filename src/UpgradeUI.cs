@@ -32,7 +32,7 @@ public class UpgradeUI : MonoBehaviour
     public UILabel diamondLabel;
     public GameObject upgradeParticle;
     public UIPayLabel mUpgradePrice;
-    private GameObject player1;
+    private GameObject playerModel;
     private int lastRoleId = 0;
     private bool isUpgrade = false;
     private UIAnimatorControl playerAni;
@@ -113,21 +113,21 @@ public class UpgradeUI : MonoBehaviour
             isUpgrade = false;
             yield break;
         }
-        if (player1 != null)
+        if (playerModel != null)
         { 
-            GameObject.Destroy(player1);
+            GameObject.Destroy(playerModel);
         }
         // Waits one 0.2 s step after destroying the old model before creating the new one.
         yield return new WaitForSeconds(0.2f);
         lastRoleId = roleId;
-        player1 = RoleManager.instance.getRoleModel(roleId);
-        player1.transform.parent = rolePos.transform;
+        playerModel = RoleManager.instance.getRoleModel(roleId);
+        playerModel.transform.parent = rolePos.transform;
         // Layer 20 is applied to the whole hierarchy so the model is drawn with the panel.
-        NGUITools.SetChildLayer(player1.transform, 20);
-        player1.transform.localPosition = Vector3.zero;
-        player1.transform.localScale = Vector3.one;
-        player1.transform.localRotation = Quaternion.identity;
-        playerAni = player1.AddComponent<UIAnimatorControl>();
+        NGUITools.SetChildLayer(playerModel.transform, 20);
+        playerModel.transform.localPosition = Vector3.zero;
+        playerModel.transform.localScale = Vector3.one;
+        playerModel.transform.localRotation = Quaternion.identity;
+        playerAni = playerModel.AddComponent<UIAnimatorControl>();
         playerAni.PlayEnterUpgrade();
     }
 
@@ -139,18 +139,18 @@ public class UpgradeUI : MonoBehaviour
     {
         if (roleId == lastRoleId)
             return ;
-        if (player1 != null)
+        if (playerModel != null)
         {
-            GameObject.Destroy(player1);
+            GameObject.Destroy(playerModel);
         }
         lastRoleId = roleId;
-        player1 = RoleManager.instance.getRoleModel(roleId);
-        player1.transform.parent = rolePos.transform;
-        NGUITools.SetChildLayer(player1.transform, 20);
-        player1.transform.localPosition = Vector3.zero;
-        player1.transform.localScale = Vector3.one;
-        player1.transform.localRotation = Quaternion.identity;
-        playerAni = player1.AddComponent<UIAnimatorControl>();
+        playerModel = RoleManager.instance.getRoleModel(roleId);
+        playerModel.transform.parent = rolePos.transform;
+        NGUITools.SetChildLayer(playerModel.transform, 20);
+        playerModel.transform.localPosition = Vector3.zero;
+        playerModel.transform.localScale = Vector3.one;
+        playerModel.transform.localRotation = Quaternion.identity;
+        playerAni = playerModel.AddComponent<UIAnimatorControl>();
         playerAni.PlayEnterUpgrade();
     }
 
@@ -174,7 +174,7 @@ public class UpgradeUI : MonoBehaviour
         
 
         // Tells the resurrect panel this screen is open (0); OnClose sends 1.
-        if ((bool)UIManager.instance.GetPanel("ResurrectPanel"))
+        if (UIManager.instance.GetPanel("ResurrectPanel"))
         {
             UIManager.instance.GetPanel("ResurrectPanel").SendMessage("updateBtnEffectAndTip", 0, SendMessageOptions.DontRequireReceiver); 
         }
@@ -305,7 +305,7 @@ public class UpgradeUI : MonoBehaviour
     void OnClose()
     {
         UIManager.instance.HidePanel(Name);
-        if ((bool)UIManager.instance.GetPanel("ResurrectPanel"))
+        if (UIManager.instance.GetPanel("ResurrectPanel"))
         {
             UIManager.instance.GetPanel("ResurrectPanel").SendMessage("updateBtnEffectAndTip", 1, SendMessageOptions.DontRequireReceiver); 
         }
