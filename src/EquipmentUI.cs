@@ -56,8 +56,8 @@ public class EquipmentUI : MonoBehaviour {
 
     public static EquipmentUI instance;
 
-    private Vector2 mouse = Vector2.zero;
-    private bool activeT = false;
+    private Vector2 touchStart = Vector2.zero;
+    private bool swipeArmed = false;
     private Vector2 mouseUp = Vector2.up;
     private bool lockPos = false;
     private float angleValue = 0.6f;
@@ -148,42 +148,42 @@ public class EquipmentUI : MonoBehaviour {
             // With no touches the anchor resets and swipes are armed again.
             if (iCount == 0 || this.lockPos)
             {
-                this.mouse = Vector2.zero;
-                this.activeT = true;
+                this.touchStart = Vector2.zero;
+                this.swipeArmed = true;
                 this.lockPos = false;
             }
-            else if (iCount == 1 && this.activeT)
+            else if (iCount == 1 && this.swipeArmed)
             {
-                Touch g = Input.GetTouch(0);
-                if (this.mouse != Vector2.zero)
+                Touch touch = Input.GetTouch(0);
+                if (this.touchStart != Vector2.zero)
                 {
-                    Vector2 axis = g.position;
+                    Vector2 touchPos = touch.position;
                     // Dot with up: |value| < 0.6 keeps near-horizontal swipes; for example, (1,0)
                     // gives 0 and is accepted, (0,1) gives 1 and is rejected.
-                    float magnitude = Vector2.Dot(this.mouseUp, (axis - this.mouse).normalized);
-                    if (magnitude > -this.angleValue && magnitude < this.angleValue)
+                    float cosine = Vector2.Dot(this.mouseUp, (touchPos - this.touchStart).normalized);
+                    if (cosine > -this.angleValue && cosine < this.angleValue)
                     {
 
                         // A swipe left of 20 pixels or more goes to the next item, a swipe right
                         // to the previous one, once per touch.
-                        if ((this.mouse.x - axis.x) >= this.length)
+                        if ((this.touchStart.x - touchPos.x) >= this.length)
                         {
                             
                             OnNextClick();
-                            this.activeT = false;
+                            this.swipeArmed = false;
                             return;
                         }
-                        if ((axis.x - this.mouse.x) >= this.length)
+                        if ((touchPos.x - this.touchStart.x) >= this.length)
                         {
                             OnPreClick();
-                            this.activeT = false;
+                            this.swipeArmed = false;
                         }
                     }
                 }
                 else
                 {
                     // The first touch frame only records the anchor.
-                    this.mouse = g.position;
+                    this.touchStart = touch.position;
                 }
             }
            
@@ -272,8 +272,8 @@ public class EquipmentUI : MonoBehaviour {
     {
         descriptionLabel.text = equipItem.description;
 
-        PayPrice priceId = PayTools.GetPrice(equip.priceID);
-        buyPrice.Refresh(priceId);
+        PayPrice price = PayTools.GetPrice(equip.priceID);
+        buyPrice.Refresh(price);
         luckButton.Close();
         luckButton.RefreshBtn(null,equip.itemID);
     }

@@ -354,14 +354,14 @@ public class LevelModelInterface : ModelLevelInterface
 
     public void ShowEquipUI()
     {
-        int roleId1 = GameDataManager.getCurrentRoleId();
-        EquipmentUI.Show(EquipmentManager.instance.GetEquipidByRole(roleId1), 0, EquipmentUI.EnterEquipType.normal);
+        int roleId = GameDataManager.getCurrentRoleId();
+        EquipmentUI.Show(EquipmentManager.instance.GetEquipidByRole(roleId), 0, EquipmentUI.EnterEquipType.normal);
     }
 
     public void ShowWeaponUI()
     {
-        int roleId1 = GameDataManager.getCurrentRoleId();
-        WeaponUI.Show(UIWeaponManager.instance.GetWeaponIdByRole(roleId1), EnterWeaponFrom.Normal, 0);
+        int roleId = GameDataManager.getCurrentRoleId();
+        WeaponUI.Show(UIWeaponManager.instance.GetWeaponIdByRole(roleId), EnterWeaponFrom.Normal, 0);
     }
 
     public List<int> GetElectricCounts()

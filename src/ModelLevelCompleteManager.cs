@@ -110,9 +110,9 @@ public class ModelLevelCompleteManager
         openLevel();
     }
 
-    public void OnItemCountChangeEvent(object sender, GameEvent evet)
+    public void OnItemCountChangeEvent(object sender, GameEvent evt)
     {
-        ItemCountChangeEvent e = (ItemCountChangeEvent)evet;
+        ItemCountChangeEvent e = (ItemCountChangeEvent)evt;
         int itemId = (int)e.itemId;
 
         if (itemId == (int)ItemID.CHALLENGE_CARD) openLevel();

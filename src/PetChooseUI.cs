@@ -24,11 +24,11 @@ public class PetChooseUI : MonoBehaviour
     private Item petItem;
     private int petId = 0;
 
-    private Vector2 mouse = Vector2.zero;
+    private Vector2 touchStart = Vector2.zero;
     private Vector2 mouseUp = Vector2.up;
     private float angleValue = 0.6f;
     private float length = 20f;
-    private bool activeT = false;
+    private bool swipeArmed = false;
     /// <summary>
     /// Set in Awake; Show relies on it, so the panel must have been created before Show is called.
     /// </summary>
@@ -87,32 +87,32 @@ public class PetChooseUI : MonoBehaviour
         int touchcount = Input.touchCount;
         // Lifting every finger re-arms swiping, so one touch can trigger at most one page change.
         if (touchcount == 0) {
-            mouse = Vector2.zero;
-            activeT = true;
+            touchStart = Vector2.zero;
+            swipeArmed = true;
         }
-        else if (touchcount == 1 && activeT) {
+        else if (touchcount == 1 && swipeArmed) {
             Debug.Log("TOUCH1111 : " );
-            var touchObj = Input.GetTouch(0);
+            var touch = Input.GetTouch(0);
             // The first frame of a touch only records its start point; later frames measure from
             // it.
-            if (mouse != Vector2.zero) {
+            if (touchStart != Vector2.zero) {
 
-                var mouse2 = touchObj.position;
+                var touchPos = touch.position;
                 // Dot with up is the cosine between the swipe and vertical; inside plus or minus
                 // 0.6 means the swipe is within about 53 degrees of horizontal.
-                var angle = Vector2.Dot(mouseUp, (mouse2 - mouse).normalized);
-                if (angle > -angleValue && angle < angleValue) {
+                var cosine = Vector2.Dot(mouseUp, (touchPos - touchStart).normalized);
+                if (cosine > -angleValue && cosine < angleValue) {
                     // Finger moved left by 20 or more pixels: go to the next pet.
-                    if (mouse.x - mouse2.x >= length) {
-                        Debug.Log("left!!!!!" + (mouse.x - mouse2.x));
+                    if (touchStart.x - touchPos.x >= length) {
+                        Debug.Log("left!!!!!" + (touchStart.x - touchPos.x));
                         NextBtnClick();
-                        activeT = false;
+                        swipeArmed = false;
                         return;
                     }
-                    else if (mouse2.x - mouse.x >= length) {
-                        Debug.Log("right!!!!!" + (mouse2.x - mouse.x));
+                    else if (touchPos.x - touchStart.x >= length) {
+                        Debug.Log("right!!!!!" + (touchPos.x - touchStart.x));
                         PreBtnClick();
-                        activeT = false;
+                        swipeArmed = false;
                         return;
                     }
                     else {
@@ -123,7 +123,7 @@ public class PetChooseUI : MonoBehaviour
             }
             else
             {
-                mouse = touchObj.position;
+                touchStart = touch.position;
             }
         }
     }

@@ -41,7 +41,7 @@ public class RolePropertyItem : MonoBehaviour {
     				Vector3 position = this.transform.localPosition;
     				this.transform.localPosition = new Vector3(0, position.y, position.z);
     				iTween.ShakePosition(gameObject, new Vector3(0.05f, 0, 0), 0.38f);
-    				sliderValue = (float)roleProConf.GetUpgradeCount(rolePro.id) / (float)rolePro.upgradeCount;
+    				sliderValue = (float)roleProConf.GetUpgradeCount(rolePro.id) / rolePro.upgradeCount;
     				upgradeSlider.value = 0;
     				
     				rolePro = roleProConf.GetRoleProperty (propertyId, -1);
@@ -103,7 +103,7 @@ public class RolePropertyItem : MonoBehaviour {
 
         if (isFirstIn)
         {
-            sliderValue = (float)roleProConf.GetUpgradeCount(rolePro.id) / (float)rolePro.upgradeCount;
+            sliderValue = (float)roleProConf.GetUpgradeCount(rolePro.id) / rolePro.upgradeCount;
 
             isFirstIn = false;
         }

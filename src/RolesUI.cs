@@ -121,7 +121,7 @@ public class RolesUI : MonoBehaviour
 	{
 		ItemManager.instance.AddItem(1300, 2);
 		ItemManager.instance.AddItem(1301, 1);
-		ItemManager.instance.AddItem((ItemID)2, 1680);
+		ItemManager.instance.AddItem(ItemID.Coin, 1680);
 		UIManager.instance.showAlertTip("恭喜你获得\n定位炸弹x2\n全屏炸弹x1\n金币x1680");
 	}
 	
@@ -214,17 +214,17 @@ public class RolesUI : MonoBehaviour
 		{
 			NextBtnClick();
 		}
-		int _count = Input.touchCount;
+		int touchCount = Input.touchCount;
 		// No touches or a lock resets the gesture; one swipe changes at most one role until all
 		// fingers lift, since _active stays false.
-		if (_count == 0 || lockPos)
+		if (touchCount == 0 || lockPos)
 		{
 			mouse = Vector2.zero;
 			_active = true;
 			startTouch = false;
 			lockPos = false;
 		}
-		else if (_count == 1 && _active)
+		else if (touchCount == 1 && _active)
 		{
 			Touch touch = Input.GetTouch(0);
 			// A touch that began elsewhere, such as on a panel now closed, is ignored until a new
@@ -289,10 +289,10 @@ public class RolesUI : MonoBehaviour
 		}
 		// For example 90,500 ms elapsed leaves 3,509,500 ms, shown as 58:29:50, the last field
 		// being hundredths.
-		int last = 3600000 - timeTotal;
-		int min = last / 60000;
-		int sec = (last / 1000) % 60;
-		int ms = (last % 1000) / 10;
+		int remaining = 3600000 - timeTotal;
+		int min = remaining / 60000;
+		int sec = (remaining / 1000) % 60;
+		int ms = (remaining % 1000) / 10;
 
 		timeLabel.text = min.ToString("D2") + ":" + sec.ToString("D2") + ":"+ms.ToString("D2");
 	}
@@ -488,15 +488,15 @@ public class RolesUI : MonoBehaviour
 		}
 	}
 	
-	void ShowLuck(bool reslt)
+	void ShowLuck(bool result)
 	{
-		mRolesUIPayArea.rlContent.SetActive(!reslt);
+		mRolesUIPayArea.rlContent.SetActive(!result);
 	}
 	
 	/// <summary>
 	/// 刷新文本信息
 	/// </summary>
-	void UpdataLabels()
+	void UpdateLabels()
 	{
 		mTopArea.labTitle.text = mRole.name;
 		mBottomArea.labSkill.text = roleAttr.skill;
@@ -542,7 +542,7 @@ public class RolesUI : MonoBehaviour
 		ShowTask();
 		ShowBuyOrUpgradeButton();
 		UpdateHearts();
-		UpdataLabels();
+		UpdateLabels();
 		UpdateNodes();
 		UpdatePayInfo();
 	}

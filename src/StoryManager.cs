@@ -106,15 +106,15 @@ public class StoryManager:MonoBehaviour {
 
     public void Initialize()
     {
-        List<StoryConfig> midBossConfigs = new List<StoryConfig>();
+        List<StoryConfig> storyConfigs = new List<StoryConfig>();
         // The update callback re-runs Initialize when StoryConfig reloads, rebuilding storys from
         // the new rows.
-        FileUtil.loadConfig("StoryConfig", ref midBossConfigs, OnCfgUpdateResult);
-        scs = midBossConfigs;
+        FileUtil.loadConfig("StoryConfig", ref storyConfigs, OnCfgUpdateResult);
+        scs = storyConfigs;
 
-        storys = new StoryClass[midBossConfigs.Count];
-        for (int i = 0, len = midBossConfigs.Count; i < len; i++) {
-            storys[i] = new StoryClass(midBossConfigs[i]);
+        storys = new StoryClass[storyConfigs.Count];
+        for (int i = 0, len = storyConfigs.Count; i < len; i++) {
+            storys[i] = new StoryClass(storyConfigs[i]);
         }
     }
 

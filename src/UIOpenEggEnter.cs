@@ -74,7 +74,7 @@ public class UIOpenEggEnter : MonoBehaviour {
         OpenEggParam param = new OpenEggParam(itemId, fragmentId, count, isOnlyOnce, OpenEggParam.OpenEggReason.Equip);
         param.canContinue = () =>
         {
-            OpenEggParam.OpenEggStatus resutlt = OpenEggParam.OpenEggStatus.CanOpen;
+            OpenEggParam.OpenEggStatus status = OpenEggParam.OpenEggStatus.CanOpen;
             // A negative count skips the ownership check and always allows opening; otherwise only
             // an unowned item leads to a buy status.
             if (count >= 0 && ItemManager.instance.GetItem(itemId).Count <= 0)
@@ -83,18 +83,18 @@ public class UIOpenEggEnter : MonoBehaviour {
                 // the player must buy more.
                 if (ItemManager.instance.GetItem(fragmentId).Count >= count)
                 {
-                    resutlt = OpenEggParam.OpenEggStatus.CanBuyCount;
+                    status = OpenEggParam.OpenEggStatus.CanBuyCount;
                 }
                 else
                 {
-                    resutlt = OpenEggParam.OpenEggStatus.CanBuyThings;
+                    status = OpenEggParam.OpenEggStatus.CanBuyThings;
                 }
             }
             else
             {
-                resutlt = OpenEggParam.OpenEggStatus.CanOpen;
+                status = OpenEggParam.OpenEggStatus.CanOpen;
             }
-            return (int)resutlt;
+            return (int)status;
         };
         // On success the equipment itself is granted, one unit.
         param.OnResult = (result) =>
@@ -111,25 +111,25 @@ public class UIOpenEggEnter : MonoBehaviour {
         OpenEggParam param = new OpenEggParam(itemId, fragmentId, count, isOnlyOnce, OpenEggParam.OpenEggReason.Weapon);
         param.canContinue = () =>
         {
-            OpenEggParam.OpenEggStatus resutlt = OpenEggParam.OpenEggStatus.CanOpen;
+            OpenEggParam.OpenEggStatus status = OpenEggParam.OpenEggStatus.CanOpen;
             // Buy statuses apply only while the weapon can still evolve; otherwise the egg opens
             // directly.
             if (UIWeaponManager.instance.GetCanEvolve(itemId))
             {
                 if (ItemManager.instance.GetItem(fragmentId).Count >= count)
                 {
-                    resutlt = OpenEggParam.OpenEggStatus.CanBuyCount;
+                    status = OpenEggParam.OpenEggStatus.CanBuyCount;
                 }
                 else
                 {
-                    resutlt = OpenEggParam.OpenEggStatus.CanBuyThings;
+                    status = OpenEggParam.OpenEggStatus.CanBuyThings;
                 }
             }
             else
             {
-                resutlt = OpenEggParam.OpenEggStatus.CanOpen;
+                status = OpenEggParam.OpenEggStatus.CanOpen;
             }
-            return (int)resutlt;
+            return (int)status;
         };
         param.OnResult = (result) =>
         {

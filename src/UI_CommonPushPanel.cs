@@ -399,8 +399,7 @@ public class UI_CommonPushPanel : MonoBehaviour
         if (!this.gameObject.active)
             return;
         ItemUpgradeEvent e = (ItemUpgradeEvent)evt;
-        ItemID upItemId = e.itemId;
-        int itemId = (int)upItemId;
+        int itemId = (int)e.itemId;
         if (itemId == pushItemId)
         {
             // For id 803, once VipManager has no next level the card is marked as owned and the

@@ -9,7 +9,7 @@ public class WeaponUI : MonoBehaviour
     public GameObject normalAttribute;
     public GameObject maxAttaribute;
     public GameObject evoAttribute;
-    private EnterWeaponFrom froms;
+    private EnterWeaponFrom enterFrom;
 
     //质变相关
     public GameObject modelShow;
@@ -81,7 +81,7 @@ public class WeaponUI : MonoBehaviour
         UIManager.instance.ShowPanel(Name,depth);
         MusicManager.instance.PlayWeaponOpen();
         instance.ShowPage();
-        instance.froms = _from;
+        instance.enterFrom = _from;
     }
 
     private void ShowPage()
@@ -150,8 +150,8 @@ public class WeaponUI : MonoBehaviour
     /// </summary>
     private void OnUpgradeCountAdd(System.Object sender, GameEvent evt)
     {
-        OnEquipmentUpgradeEvent messgae = (OnEquipmentUpgradeEvent)evt;
-        if (messgae.EquipId == weaponId)
+        OnEquipmentUpgradeEvent message = (OnEquipmentUpgradeEvent)evt;
+        if (message.EquipId == weaponId)
         {
             RefreshPage();
         }
@@ -399,7 +399,7 @@ if(evoLevel >= weaponManager.GetWeaponMaxEvoLevel())
     /// </summary>
     public void OnClose()
     {
-         if (froms != EnterWeaponFrom.Normal)
+         if (enterFrom != EnterWeaponFrom.Normal)
         {
             LTUIInterface.instance.ResumeGame();
             GameRunUI.instance.UpdateWeaponLevel();

@@ -43,7 +43,7 @@ public class XPStoneUI : MonoBehaviour
             levelSlider.value = Mathf.Lerp(levelSlider.value, sliderValue, Time.deltaTime*2);
             if (Mathf.Abs(levelSlider.value - sliderValue) < 0.03f)
             {
-                if (sliderValue == (float)1)
+                if (sliderValue == 1f)
                 {
                     RolePropertyConfig role = RolePropertyManager.instance.GetRoleProperty(GameDataManager.getCurrentRoleId());
                     int lev = RolePropertyManager.instance.GetRoleLevel();
@@ -54,7 +54,7 @@ public class XPStoneUI : MonoBehaviour
                     }
                     else
                     {
-                        sliderValue = (float)role.Experience / (float)role.GetLvelPropertyByLevel(role.GetRoleLevel()).experence;
+                        sliderValue = (float)role.Experience / role.GetLvelPropertyByLevel(role.GetRoleLevel()).experence;
                         levelSlider.value = 0;
                     }
                     levelLabel.text = lev+"";
@@ -75,7 +75,7 @@ public class XPStoneUI : MonoBehaviour
     public void OnItemCountChange(System.Object sender, GameEvent evt)
     {
         if (!this.gameObject.activeSelf) return;
-            Item xpStone = ItemManager.instance.GetItem(950);
+            Item xpStone = ItemManager.instance.GetItem(ItemID.XPStone);
             if (xpStone.Count <= 0)
             {
                 OnClose();
@@ -111,17 +111,17 @@ public class XPStoneUI : MonoBehaviour
 
     private void RefreshLabel()
     {
-        xpCountLabel.text = "x" + ItemManager.instance.GetItem(950).Count;
+        xpCountLabel.text = "x" + ItemManager.instance.GetItem(ItemID.XPStone).Count;
     }
 
     private void RefreshSlider()
     {
         int roleId = GameDataManager.getCurrentRoleId();
-        int RoleLvel = RolePropertyManager.instance.GetRoleLevel();
-        levelLabel.text = RoleLvel+"";
+        int roleLevel = RolePropertyManager.instance.GetRoleLevel();
+        levelLabel.text = roleLevel+"";
 
         RolePropertyConfig role =RolePropertyManager.instance.GetRoleProperty(roleId);
-         sliderValue = (float)role.Experience/(float)role.GetLvelPropertyByLevel(role.GetRoleLevel()).experence;
+         sliderValue = (float)role.Experience/role.GetLvelPropertyByLevel(role.GetRoleLevel()).experence;
          levelSlider.value = sliderValue;
         nameLabel.text = ItemManager.instance.GetItem(roleId).name;
     }
@@ -144,7 +144,7 @@ public class XPStoneUI : MonoBehaviour
         else
         {
             RolePropertyConfig role = RolePropertyManager.instance.GetRoleProperty(roleId);
-            sliderValue = (float)role.Experience / (float)role.GetLvelPropertyByLevel(role.GetRoleLevel()).experence;
+            sliderValue = (float)role.Experience / role.GetLvelPropertyByLevel(role.GetRoleLevel()).experence;
         }
     }
 
