@@ -48,8 +48,8 @@ public class UIActivityRewardManager {
             }
             for (int i = 0; i < count; i++) {
                 JsonData item = datas[i];
-                ActivityRewardItem rd = UIActivityRewardManager.Parse(item);
-                rewards.Add(rd);
+                ActivityRewardItem reward = UIActivityRewardManager.Parse(item);
+                rewards.Add(reward);
             }
         }
     }
@@ -59,26 +59,26 @@ public class UIActivityRewardManager {
     /// 10. Non-numeric text throws.
     /// </summary>
     public static ActivityRewardItem Parse(JsonData rewardObj) {
-        ActivityRewardItem dt = new ActivityRewardItem();
-        dt.id = int.Parse(rewardObj["id"].ToString());
-        string rl = rewardObj["num"].ToString();
-        string[] range = rl.Split('-');
+        ActivityRewardItem reward = new ActivityRewardItem();
+        reward.id = int.Parse(rewardObj["id"].ToString());
+        string rankText = rewardObj["num"].ToString();
+        string[] range = rankText.Split('-');
         if (range.Length > 1) {
-            dt.fromRank = int.Parse(range[0]);
-            dt.toRank = int.Parse(range[1]);
+            reward.fromRank = int.Parse(range[0]);
+            reward.toRank = int.Parse(range[1]);
         }
         else {
-            dt.fromRank = dt.toRank = int.Parse(range[0]);
+            reward.fromRank = reward.toRank = int.Parse(range[0]);
         }
         // Each reward entry is joined with a trailing comma, e.g. "3_5,7_1,"; the empty last piece
         // is skipped by Init's try/catch.
-        JsonData rs = rewardObj["reward"];
-        int rc = rs.Count;
-        for (int i = 0; i < rc; i++) {
-            dt.rewardItemStrs = dt.rewardItemStrs + rs[i].ToString() + ",";
+        JsonData rewardData = rewardObj["reward"];
+        int rewardCount = rewardData.Count;
+        for (int i = 0; i < rewardCount; i++) {
+            reward.rewardItemStrs = reward.rewardItemStrs + rewardData[i].ToString() + ",";
         }
-        dt.Init();
-        return dt;
+        reward.Init();
+        return reward;
     }
 
     private void LoadCfg() {
@@ -207,15 +207,15 @@ public class ActivityRewardItem {
     /// caught and skipped.
     /// </summary>
     public void Init() {
-        string[] rss = rewardItemStrs.Split(',');
-        int rc = rss.Length;
+        string[] pairs = rewardItemStrs.Split(',');
+        int pairCount = pairs.Length;
         int id = -1;
         int count = 0;
-        for (int i = 0; i < rc; i++) {
+        for (int i = 0; i < pairCount; i++) {
             try {
                 Item item = null;
-                string itemid = rss[i];
-                string[] item_infos = itemid.Split('_');
+                string pair = pairs[i];
+                string[] item_infos = pair.Split('_');
                 int.TryParse(item_infos[0], out id);
                 int.TryParse(item_infos[1], out count);
                 if (id > 0 && count > 0) {

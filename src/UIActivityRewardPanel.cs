@@ -60,8 +60,8 @@ public class UIActivityRewardPanel : MonoBehaviour {
             go.SetActive(true);
             go.transform.parent = grid.transform;
             go.transform.localScale = Vector3.one;
-            UIActivityRewardItem rat = go.GetComponent<UIActivityRewardItem>();
-            rat.BindData(item);
+            UIActivityRewardItem itemView = go.GetComponent<UIActivityRewardItem>();
+            itemView.BindData(item);
         }
         grid.repositionNow = true;
         grid.Reposition();
@@ -73,38 +73,38 @@ public class UIActivityRewardPanel : MonoBehaviour {
         // With no own rank data the player counts as not ranked.
         ActivityRankItem selfData = UIActivityManager.Instance.GetSelfRankData();
         int rank = selfData == null ? 99999999 : selfData.rank;
-        ActivityRewardItem iba = UIActivityRewardManager.Instance.GetPrefectReward(rank);
-        int mc = Mathf.Min(iba.getRewardItems().Count, selfRewardNodes.Count);
+        ActivityRewardItem selfReward = UIActivityRewardManager.Instance.GetPrefectReward(rank);
+        int limit = Mathf.Min(selfReward.getRewardItems().Count, selfRewardNodes.Count);
         int k = 0;
         UIActivityRewardItemNode node;
-        Item rbi;
-        for(; k < mc; k++){
-            rbi = iba.getRewardItems()[k];
+        Item rewardItem;
+        for(; k < limit; k++){
+            rewardItem = selfReward.getRewardItems()[k];
             node = selfRewardNodes[k];
             node.rlContent.SetActive(true);
             // Entries with no real item show the sprite of item 2 and a "-" count.
-            if (rbi.itemId <= 0) {
-                node.spLogo.spriteName = ItemManager.instance.GetItem((ItemID)2).spriteName;
+            if (rewardItem.itemId <= 0) {
+                node.spLogo.spriteName = ItemManager.instance.GetItem(ItemID.Coin).spriteName;
                 node.labCount.text = "-";
             }
             else {
-                node.spLogo.spriteName = rbi.spriteName;
-                node.labCount.text = "x" + rbi.Count;
+                node.spLogo.spriteName = rewardItem.spriteName;
+                node.labCount.text = "x" + rewardItem.Count;
             }
         }
 
         // Reference comparison: only the shared empty tier counts as having no reward.
-        bool validReward = iba != UIActivityRewardManager.Instance.EMPTY_REWARD;
+        bool validReward = selfReward != UIActivityRewardManager.Instance.EMPTY_REWARD;
         // Leftover slots are hidden for a real tier, or shown as "-" placeholders when the rank
         // has no tier.
-        mc = selfRewardNodes.Count;
-        for(; k < mc; k++){
+        limit = selfRewardNodes.Count;
+        for(; k < limit; k++){
             node = selfRewardNodes[k];
             if(validReward){
                 node.rlContent.SetActive(false);
             }else{
                 node.rlContent.SetActive(true);
-                node.spLogo.spriteName = ItemManager.instance.GetItem((ItemID)2).spriteName;
+                node.spLogo.spriteName = ItemManager.instance.GetItem(ItemID.Coin).spriteName;
                 node.labCount.text = "-";
             }
         }
@@ -167,19 +167,19 @@ public class UIActivityRewardPanel : MonoBehaviour {
                 if (!string.IsNullOrEmpty(result)) {
                     JsonData jd = JsonMapper.ToObject((result));
                     if (AldeniaSDK.isJsonHasKey(jd, "getRewardTime")) {
-                        long itgr = long.Parse(jd["getRewardTime"].ToString());
+                        long rewardTime = long.Parse(jd["getRewardTime"].ToString());
                         // A negative getRewardTime in the reply means nothing was granted, so no
                         // items are added.
-                        if (itgr < 0) {
+                        if (rewardTime < 0) {
                             return;
                         }
                         // The reply's time to the next collection restarts the countdown.
-                        UIActivityRewardManager.Instance.NextRewardTime = itgr;
+                        UIActivityRewardManager.Instance.NextRewardTime = rewardTime;
                     }
                     // The reply has the same "id", "num" and "reward" shape as a reward tier.
-                    ActivityRewardItem cai = UIActivityRewardManager.Parse(jd );
-                    string inf = "";
-                    List<Item> items = cai.getRewardItems();
+                    ActivityRewardItem reward = UIActivityRewardManager.Parse(jd );
+                    string rewardText = "";
+                    List<Item> items = reward.getRewardItems();
                     int itemCount = items.Count;
                     Item item;
                     for (int i = 0; i < itemCount; i++) {
@@ -188,11 +188,11 @@ public class UIActivityRewardPanel : MonoBehaviour {
                         // the message.
                         if (item.itemId > 0) {
                             ItemManager.instance.AddItem(item.itemId, item.Count);
-                            inf = inf + item.name + " x " + item.Count + "\n";
+                            rewardText = rewardText + item.name + " x " + item.Count + "\n";
                         }
                     }
-                    if (!string.IsNullOrEmpty(inf)) {
-                        UIManager.instance.showAlertTip("恭喜你获得 " + inf);
+                    if (!string.IsNullOrEmpty(rewardText)) {
+                        UIManager.instance.showAlertTip("恭喜你获得 " + rewardText);
                     }
                 }
             });

@@ -8,7 +8,7 @@ public class UIActivityRewardTime : MonoBehaviour {
     private UILabel labTime;
 
     private bool isTimeReach = false;
-    private long tempIntVal1;
+    private long remainSeconds;
     private long tempIntVal2;
     private System.DateTime lastCollectTime;
     private string tempTime;
@@ -72,20 +72,20 @@ public class UIActivityRewardTime : MonoBehaviour {
 
             System.DateTime nowTime = System.DateTime.Now;
             System.TimeSpan ts = UIActivityRewardManager.Instance.GetCanRewadTime().Subtract(System.DateTime.Now);
-            tempIntVal1 = (long)ts.TotalSeconds;
+            remainSeconds = (long)ts.TotalSeconds;
             // An elapsed deadline is clamped to zero and the server is queried again; this repeats
             // every frame while the time stays reached.
-            if (tempIntVal1 < 0) {
-                tempIntVal1 = 0; GetEndTime();
+            if (remainSeconds < 0) {
+                remainSeconds = 0; GetEndTime();
             }
-            tempIsTimeReach = (tempIntVal1 <= 0);
+            tempIsTimeReach = (remainSeconds <= 0);
             // Splits seconds into parts, e.g. 93784 s gives 1 day, 2 h, 3 min, 4 s.
-            day = tempIntVal1 / (24 * 60 * 60);
-            tempIntVal1 = tempIntVal1 - day * (24 * 60 * 60);
-            hour = tempIntVal1 / (60 * 60);
-            tempIntVal1 = tempIntVal1 - hour * (60 * 60);
-            mini = tempIntVal1 / (60);
-            tempIntVal1 = tempIntVal1 - mini * (60);
+            day = remainSeconds / (24 * 60 * 60);
+            remainSeconds = remainSeconds - day * (24 * 60 * 60);
+            hour = remainSeconds / (60 * 60);
+            remainSeconds = remainSeconds - hour * (60 * 60);
+            mini = remainSeconds / (60);
+            remainSeconds = remainSeconds - mini * (60);
 
             // With a day or an hour left it shows days/hours/minutes, otherwise
             // hours/minutes/seconds.
@@ -93,7 +93,7 @@ public class UIActivityRewardTime : MonoBehaviour {
                 tempTime = (day >= 10 ? day + "" : "0" + day) + "天" + (hour >= 10 ? hour + "" : "0" + hour) + "时" + (mini >= 10 ? mini + "" : "0" + mini) + "分";
             }
             else {
-                tempTime = (hour > 10 ? hour + "" : "0" + hour) + "时" + (mini >= 10 ? mini + "" : "0" + mini) + "分" + (tempIntVal1 >= 10 ? tempIntVal1 + "" : "0" + tempIntVal1) + "秒";
+                tempTime = (hour > 10 ? hour + "" : "0" + hour) + "时" + (mini >= 10 ? mini + "" : "0" + mini) + "分" + (remainSeconds >= 10 ? remainSeconds + "" : "0" + remainSeconds) + "秒";
             }
             labTime.text = tempTime;
             if (tempIsTimeReach) {
@@ -113,8 +113,8 @@ public class UIActivityRewardTime : MonoBehaviour {
             if (!string.IsNullOrEmpty(result)) {
                 LitJson.JsonData jd = LitJson.JsonMapper.ToObject((result));
                 if (AldeniaSDK.isJsonHasKey(jd, "getRewardTime")) {
-                    long itgr = long.Parse(jd["getRewardTime"].ToString());
-                    UIActivityRewardManager.Instance.NextRewardTime = itgr;
+                    long rewardTime = long.Parse(jd["getRewardTime"].ToString());
+                    UIActivityRewardManager.Instance.NextRewardTime = rewardTime;
                 }
             }
 

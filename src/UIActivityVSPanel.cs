@@ -54,10 +54,10 @@ public class UIActivityVSPanel : MonoBehaviour {
         go.transform.localEulerAngles = new Vector3(0, 180, 0);
         go.transform.localPosition = Vector3.zero;
         go.transform.localScale = 150 * Vector3.one;
-        UIAnimatorControl rc = go.AddComponent<UIAnimatorControl>();
-        if (rc != null) {
+        UIAnimatorControl animatorControl = go.AddComponent<UIAnimatorControl>();
+        if (animatorControl != null) {
             // Role ids are offset by 100, so the animator receives an index from 0.
-            rc.PlaySelect(roleId - 100, isSelf, true);
+            animatorControl.PlaySelect(roleId - 100, isSelf, true);
         }
         return go;
     }

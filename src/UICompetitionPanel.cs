@@ -95,16 +95,16 @@ public class UICompetitionPanel : MonoBehaviour {
             items[0].BindData(null);
         }
         for (int i = 1; i < childCount; i++) {
-            ActivityRankItem rdt = null;
+            ActivityRankItem challenger = null;
             // Slot 0 shows the player; slot i shows challenger i−1, and slots beyond the list show
             // "-".
             if (chanllengers != null && chanllengers.Count >= i) {
-                rdt = chanllengers[i - 1];
+                challenger = chanllengers[i - 1];
             }
             else {
-                rdt = null;
+                challenger = null;
             }
-            items[i].BindData(rdt);
+            items[i].BindData(challenger);
         }
 
         // Restarts every entry tween so the list animates in on each refresh.
@@ -126,13 +126,13 @@ public class UICompetitionPanel : MonoBehaviour {
 
     private void RefreshChanllengeTimes(bool hasData) {
         int total = 0;
-        int lastTimes = 0;
+        int remainingTimes = 0;
         if (hasData) {
             total = UIActivityManager.Instance.CanCompetitionTimeTotal;
-            int hasTimes = UIActivityManager.Instance.HasCompetitionTimes;
-            lastTimes = total - hasTimes > 0 ? total - hasTimes : 0;
+            int usedTimes = UIActivityManager.Instance.HasCompetitionTimes;
+            remainingTimes = total - usedTimes > 0 ? total - usedTimes : 0;
         }
-        labChanllengeTime.text = lastTimes + "/" + total;
+        labChanllengeTime.text = remainingTimes + "/" + total;
     }
 
     public void OnChanllenge(ActivityRankItem item) {
@@ -158,31 +158,31 @@ public class UICompetitionPanel : MonoBehaviour {
             GameDataManager.setVal(G_DataType.SELF_BEFORE_FIGHT, item.score);
             LTUIInterface.instance.gameModel = GameModel.活动;
             //随机取一个玩家已经解锁的角色
-            int pc = RoleManager.instance.GetRoleCount();
-            List<int> lockRoles = new List<int>();
-            List<int> unlockRoles = new List<int>();
+            int roleCount = RoleManager.instance.GetRoleCount();
+            List<int> unlockedRoles = new List<int>();
+            List<int> lockedRoles = new List<int>();
             Item roleitem = null;
-            for (int i = 0; i < pc; i++) {
+            for (int i = 0; i < roleCount; i++) {
                 roleitem = ItemManager.instance.GetItem((ItemID)(100 + i));
                 if (roleitem.Count > 0) {
-                    lockRoles.Add(roleitem.itemId);
+                    unlockedRoles.Add(roleitem.itemId);
                 }
                 else {
-                    unlockRoles.Add(roleitem.itemId);
+                    lockedRoles.Add(roleitem.itemId);
                 }
             }
             // With every role owned the opponent avatar comes from owned roles; otherwise a
             // percent roll picks an unowned role.
-            if (unlockRoles.Count <= 0) {
+            if (lockedRoles.Count <= 0) {
                 // Throws if the player owns no roles.
-                GameDataManager.setVal(G_DataType.VSPK_ENEMY_AVATER_ID, lockRoles[Random.Range(0, lockRoles.Count)]);
+                GameDataManager.setVal(G_DataType.VSPK_ENEMY_AVATER_ID, unlockedRoles[Random.Range(0, unlockedRoles.Count)]);
             }
             else {
                 if (Random.Range(0, 100) < UIActivityManager.Instance.GetVSUnLockRolrRate) {
-                    GameDataManager.setVal(G_DataType.VSPK_ENEMY_AVATER_ID, unlockRoles[Random.Range(0, unlockRoles.Count)]);
+                    GameDataManager.setVal(G_DataType.VSPK_ENEMY_AVATER_ID, lockedRoles[Random.Range(0, lockedRoles.Count)]);
                 }
                 else {
-                    GameDataManager.setVal(G_DataType.VSPK_ENEMY_AVATER_ID, lockRoles[Random.Range(0, lockRoles.Count)]);
+                    GameDataManager.setVal(G_DataType.VSPK_ENEMY_AVATER_ID, unlockedRoles[Random.Range(0, unlockedRoles.Count)]);
                 }
             }
             

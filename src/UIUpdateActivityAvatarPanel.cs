@@ -30,12 +30,12 @@ public class UIUpdateActivityAvatarPanel : MonoBehaviour
     void RefreshPage(CallBack_Void_B callback, int selectIndex = 0)
     {
         this.mResultCallback = callback;
-        List<AvatarItem> mDatas = UIAvatarManager.GetAllAvatars();
+        List<AvatarItem> avatars = UIAvatarManager.GetAllAvatars();
         // spLogos needs at least as many entries as there are avatars, and selectIndex must be a
         // valid slot.
-        for (int i = 0, max = mDatas.Count; i < max; i++)
+        for (int i = 0, max = avatars.Count; i < max; i++)
         {
-            spLogos[i].BindData(mDatas[i]);
+            spLogos[i].BindData(avatars[i]);
         }
         OnChoice(spLogos[selectIndex]);
 
@@ -61,11 +61,11 @@ public class UIUpdateActivityAvatarPanel : MonoBehaviour
         }
         else {
             // Passes the avatar's data id, not its slot index, to the nickname panel.
-            int selectAvatarIndex = mPreChoiceItem.bindData.id;
+            int selectAvatarId = mPreChoiceItem.bindData.id;
             // Hidden with false here, while Hide uses true, so the panel can come back when the
             // nickname panel switches to it.
             UIManager.instance.HidePanel(Name,false);
-            UIUpdateActivityNickNamePanel.Show(selectAvatarIndex,mResultCallback);
+            UIUpdateActivityNickNamePanel.Show(selectAvatarId,mResultCallback);
         }
        
 

@@ -9,7 +9,7 @@ public class UIUpdateActivityNickNamePanel : MonoBehaviour
     public UILabel labNickname;
     public UISprite spAvatar;
 
-    int selectAvatarIndex;
+    int selectAvatarId;
     void Awake()
     {
         instance = this;
@@ -18,20 +18,20 @@ public class UIUpdateActivityNickNamePanel : MonoBehaviour
         labNickname.text = AldeniaManager.instance.aldeniaSDK.getNickName();
     }
 
-    public static void Show(int selectAvatarIndex, CallBack_Void_B callback)
+    public static void Show(int selectAvatarId, CallBack_Void_B callback)
     {
         UIManager.instance.ShowPanel(Name);
-        instance.RefreshPage(selectAvatarIndex, callback);
+        instance.RefreshPage(selectAvatarId, callback);
     }
 
     private CallBack_Void_B mResultCallback;
-    void RefreshPage(int selectAvatarIndex, CallBack_Void_B callback)
+    void RefreshPage(int selectAvatarId, CallBack_Void_B callback)
     {
-        this.selectAvatarIndex = selectAvatarIndex;
+        this.selectAvatarId = selectAvatarId;
         this.mResultCallback = callback;
         // The value received is the avatar id from the avatar panel, looked up here for its
         // sprite.
-        spAvatar.spriteName = UIAvatarManager.GetAvatar(selectAvatarIndex).spriteName;
+        spAvatar.spriteName = UIAvatarManager.GetAvatar(selectAvatarId).spriteName;
         spAvatar.MakePixelPerfect();
     }
 
@@ -39,7 +39,7 @@ public class UIUpdateActivityNickNamePanel : MonoBehaviour
     {
         // Passes the callback and the slot of the current avatar back so the avatar panel reopens
         // with the same result handler; the panel holds an avatar id, the avatar panel a slot.
-        UIUpdateActivityAvatarPanel.Show(this.mResultCallback, UIAvatarManager.GetAllAvatars().IndexOf(UIAvatarManager.GetAvatar(this.selectAvatarIndex)));
+        UIUpdateActivityAvatarPanel.Show(this.mResultCallback, UIAvatarManager.GetAllAvatars().IndexOf(UIAvatarManager.GetAvatar(this.selectAvatarId)));
         UIManager.instance.HidePanel(Name, false);
     }
 
@@ -65,10 +65,10 @@ public class UIUpdateActivityNickNamePanel : MonoBehaviour
                     {
                         /***************UPDATE 更新本地排行榜数据**************/
                         UIActivityManager.Instance.HasUpdateUserInfo = true;
-                        UIActivityManager.Instance.Avatarid = this.selectAvatarIndex;
+                        UIActivityManager.Instance.Avatarid = this.selectAvatarId;
                         if (UIActivityManager.Instance.GetSelfRankData() != null)
                         {
-                            UIActivityManager.Instance.GetSelfRankData().avatarId = this.selectAvatarIndex;
+                            UIActivityManager.Instance.GetSelfRankData().avatarId = this.selectAvatarId;
                             UIActivityManager.Instance.GetSelfRankData().nickName = nickName;
                         }
                         /***************UPDATE 更新本地排行榜数据 END**************/

@@ -3,7 +3,7 @@ using UnityEngine;
 public class UpdateNicknameUI : MonoBehaviour
 {
 	public UILabel inputText;
-	private bool isEditor = false;
+	private bool hasEdited = false;
 	private bool closeable = false;
 
 
@@ -11,8 +11,8 @@ public class UpdateNicknameUI : MonoBehaviour
 	/// The placeholder is cleared only on the first edit.
 	/// </summary>
 	public void OnEditor(){
-		if (!isEditor) {
-			isEditor = true;
+		if (!hasEdited) {
+			hasEdited = true;
 			inputText.text = "";
 		}
 	}
@@ -30,7 +30,7 @@ public class UpdateNicknameUI : MonoBehaviour
 	/// </summary>
 	public void OnConfirm(){
 		string nickname = "";
-		if (isEditor) {
+		if (hasEdited) {
 			nickname  = inputText.text;
 		}
 		Debug.Log(nickname);
@@ -46,9 +46,9 @@ public class UpdateNicknameUI : MonoBehaviour
 	/// <summary>
 	/// The panel stays open if the rename fails.
 	/// </summary>
-	public void UpdateResult(bool param){
-		Debug.Log ("UpdateResult---" + param);
-		if (param) {
+	public void UpdateResult(bool success){
+		Debug.Log ("UpdateResult---" + success);
+		if (success) {
 			UIManager.instance.HidePanel ("UpdateNicknamePanel", false);
 			UIManager.instance.GetPanel ("RankPanel").SendMessage ("GetGameRank");
 		}
