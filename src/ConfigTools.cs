@@ -8,11 +8,11 @@ public class ConfigTools  {
     /// </summary>
     public static void StrToIntArry(string data, ref int[] res)
     {
-        string[] tmp = data.Split(',');
-        res = new int[tmp.Length];
-        for (int i = 0; i < tmp.Length; i++)
+        string[] parts = data.Split(',');
+        res = new int[parts.Length];
+        for (int i = 0; i < parts.Length; i++)
         {
-            res[i] = int.Parse(tmp[i]);
+            res[i] = int.Parse(parts[i]);
         }
     }
 }

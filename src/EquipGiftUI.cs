@@ -24,10 +24,10 @@ public class EquipGiftUI : MonoBehaviour {
             // Color takes 0..1 floats, and values above 1 are used here.
             closeSprite.color = new Color(255,255,255,255);
             closeSprite.transform.localPosition = new Vector3(303 ,68,0);
-            UIButton aclTabel = closeSprite.GetComponent<UIButton>();
-            aclTabel.defaultColor = new Color(255,255,255,255);
+            UIButton closeButton = closeSprite.GetComponent<UIButton>();
+            closeButton.defaultColor = new Color(255,255,255,255);
 
-            aclTabel.normalSprite = "sj_chacha";
+            closeButton.normalSprite = "sj_chacha";
             closeSprite.spriteName = "sj_chacha";
             closeSprite.MakePixelPerfect();
         }

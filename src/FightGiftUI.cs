@@ -50,9 +50,9 @@ public class FightGiftUI : MonoBehaviour {
         {
             closeSprite.color = new Color(255, 255, 255, 255);
             closeSprite.transform.localPosition = new Vector3(303, 68, 0);
-            UIButton aclTabel = closeSprite.gameObject.GetComponent<UIButton>();
-            aclTabel.defaultColor = new Color(255, 255, 255, 255);
-            aclTabel.normalSprite = "sj_chacha";
+            UIButton closeButton = closeSprite.gameObject.GetComponent<UIButton>();
+            closeButton.defaultColor = new Color(255, 255, 255, 255);
+            closeButton.normalSprite = "sj_chacha";
             closeSprite.spriteName = "sj_chacha";
             closeSprite.MakePixelPerfect();
         }

@@ -24,20 +24,13 @@ public class ParserUtil
         {
             XmlAttributeCollection xc = xe.Attributes;
             model = new StoreItemModel();
-            int id = int.Parse(xc.GetNamedItem("id").Value);
-            model.ID = id;
-            string bigSpriteName = xc.GetNamedItem("bigspriteName").Value;
-            model.bigIconName = bigSpriteName;
-            string smallSpriteName = xc.GetNamedItem("smallspriteName").Value;
-            model.smallIconName = smallSpriteName;
-            string price = xc.GetNamedItem("price").Value;
-            model.price = price;
-            string title = xc.GetNamedItem("title").Value;
-            model.title = title;
-            string des = xc.GetNamedItem("description").Value;
-            model.description = des;
-            string buttonSpriteName = xc.GetNamedItem("buttonspriteName").Value;
-            model.buttonIconName = buttonSpriteName;
+            model.ID = int.Parse(xc.GetNamedItem("id").Value);
+            model.bigIconName = xc.GetNamedItem("bigspriteName").Value;
+            model.smallIconName = xc.GetNamedItem("smallspriteName").Value;
+            model.price = xc.GetNamedItem("price").Value;
+            model.title = xc.GetNamedItem("title").Value;
+            model.description = xc.GetNamedItem("description").Value;
+            model.buttonIconName = xc.GetNamedItem("buttonspriteName").Value;
             models.Add(model);
         }
         return models;

@@ -68,8 +68,8 @@ public class StoreUI : MonoBehaviour {
     }
 
     public void ShowNewPlayerGif() {
-        int time = UIManager.instance.GetTopPanelZ() + 500;
-        UIManager.instance.ShowPanel("PropGiftPanel", time);
+        int depth = UIManager.instance.GetTopPanelZ() + 500;
+        UIManager.instance.ShowPanel("PropGiftPanel", depth);
     }
 
     public void RefreshNewPlayerGif() {
@@ -178,8 +178,8 @@ public class StoreUI : MonoBehaviour {
                 // Two columns by three rows per page; with pageWidth 2 and width 315 a page is 630
                 // wide, so item 7 sits at upPos.x + 630 + 315.
                 float x_pos = upPos.localPosition.x + i / 6 * pageWidth * width + i%2 * width;
-                int posY = (i % 6) / 2;
-                float y_pos = upPos.localPosition.y - posY * height;
+                int row = (i % 6) / 2;
+                float y_pos = upPos.localPosition.y - row * height;
                 node.transform.localPosition = new Vector3(x_pos, y_pos, 0);
                 node.transform.localScale = Vector3.one;
 
@@ -267,16 +267,16 @@ public class StoreUI : MonoBehaviour {
     /// ColumnNum-1; x = -1000 gives column 1.
     /// </summary>
     void DragIcon() {
-        int tag;
+        int column;
         if (DragPanel.localPosition.x > 0) {
-            tag = 0;
+            column = 0;
         } else {
-            tag = (Mathf.Abs(Mathf.FloorToInt((DragPanel.localPosition.x + iconwidth * 0.5f) / iconwidth)));
+            column = (Mathf.Abs(Mathf.FloorToInt((DragPanel.localPosition.x + iconwidth * 0.5f) / iconwidth)));
         }
-        tag = tag > ColumnNum - 1 ? ColumnNum - 1 : tag;
-        if (tag != curBoxId) {
+        column = column > ColumnNum - 1 ? ColumnNum - 1 : column;
+        if (column != curBoxId) {
             preBoxId = curBoxId;
-            curBoxId = tag;
+            curBoxId = column;
         }
 
     }
@@ -319,8 +319,8 @@ public class StoreUI : MonoBehaviour {
         coinObj.gameObject.SetActive(true);
 
         Vector3 pos = coinObj.parent.transform.InverseTransformPoint(goldIcon.transform.position);
-        TweenPosition confetti2 = TweenPosition.Begin(coinObj.gameObject, 0.1f, pos);
-        confetti2.style = UITweener.Style.Once;
+        TweenPosition coinTween = TweenPosition.Begin(coinObj.gameObject, 0.1f, pos);
+        coinTween.style = UITweener.Style.Once;
 
         upTime = 0;
         pre = 0;

@@ -78,7 +78,7 @@ public class TaskGiftUI : MonoBehaviour
         itemSprite.spriteName = message.packages[0].spriteName;
         itemSprite.MakePixelPerfect ();
         // Scales the sprite to 100 wide while keeping its aspect ratio; 200x150 becomes 100x75.
-        int height = (int)((float)itemSprite.height / (float)itemSprite.width * 100f);
+        int height = (int)((float)itemSprite.height / itemSprite.width * 100f);
         itemSprite.SetDimensions (100, height);
         itemNum.text = message.packages[0].Count.ToString();
         //生成价格

@@ -24,8 +24,8 @@ public class TipUI : MonoBehaviour{
     /// </summary>
     public static void Show(string title, string content, CallBack_Void _callBack = null)
     {
-        int time = UIManager.instance.GetTopPanelZ() + 500;
-        UIManager.instance.ShowPanel(Name, time);
+        int depth = UIManager.instance.GetTopPanelZ() + 500;
+        UIManager.instance.ShowPanel(Name, depth);
         instance.titleLabel.text = title;
         instance.contentLabel.text = content;
 		instance.callBack = _callBack;

@@ -39,8 +39,7 @@ public class XmlCreater: MonoBehaviour
 
         for (int i = 0; i < datas.Count; i++)
         {
-            String res = "Players/Equip/Equip_1";
-            datas[i].levelsModel = res;
+            datas[i].levelsModel = "Players/Equip/Equip_1";
         }
 
         FileUtil.writeConfigToFile<List<EquipmentConfig>>("EquipmentConfig", datas, false);
