@@ -6,7 +6,7 @@ public class ConfigTools  {
     /// Parses a comma-separated list such as "1,2,3" into {1,2,3}. int.Parse throws on an empty or
     /// non-numeric entry, so an empty string throws too.
     /// </summary>
-    public static void StrToIntArry(string data, ref int[] res)
+    public static void StrToIntArray(string data, ref int[] res)
     {
         string[] parts = data.Split(',');
         res = new int[parts.Length];

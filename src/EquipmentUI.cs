@@ -285,8 +285,8 @@ public class EquipmentUI : MonoBehaviour {
     private void InitNormalAttribute()
     {
         int nowLevel = equipItem.Level;
-        nowStars.UpdateStarts(nowLevel);
-        nextStars.UpdateStarts(nowLevel + 1);
+        nowStars.UpdateStars(nowLevel);
+        nextStars.UpdateStars(nowLevel + 1);
         nowCd.text = equip.GetLevelCd(nowLevel) + "秒";
         nextCd.text = equip.GetLevelCd(nowLevel + 1) + "秒";
         nowDemage.text = equip.GetLevelDamage(nowLevel) + "";

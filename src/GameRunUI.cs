@@ -111,7 +111,7 @@ public class GameRunUI : MonoBehaviour {
         GameEventDispatcher.addListener(G_CollectionCoinEvent.EVENT_TYPE, OnCoinCollectEvent);
         GameEventDispatcher.addListener(ItemCountChangeEvent.EVENT_TYPE, OnItemCountChangeEvent);
         GameEventDispatcher.addListener(ItemUpgradeEvent.EVENT_TYPE, OnRoleUpgradeResult);
-        GameEventDispatcher.addListener(PickUpPropEvent.EVENT_TYPE, OnPicKUpPropEvent);
+        GameEventDispatcher.addListener(PickUpPropEvent.EVENT_TYPE, OnPickUpPropEvent);
         GameEventDispatcher.addListener(KillMosterEvent.EVENT_TYPE, OnKillMonsterEvent);
         InitPropManager();
     }
@@ -144,7 +144,7 @@ public class GameRunUI : MonoBehaviour {
         // stops getting events.
         GameEventDispatcher.removeListener(G_CollectionCoinEvent.EVENT_TYPE, OnCoinCollectEvent);
         GameEventDispatcher.removeListener(ItemCountChangeEvent.EVENT_TYPE, OnItemCountChangeEvent);
-        GameEventDispatcher.removeListener(PickUpPropEvent.EVENT_TYPE, OnPicKUpPropEvent);
+        GameEventDispatcher.removeListener(PickUpPropEvent.EVENT_TYPE, OnPickUpPropEvent);
         GameEventDispatcher.removeListener(KillMosterEvent.EVENT_TYPE, OnKillMonsterEvent);
         GameEventDispatcher.removeListener(ItemUpgradeEvent.EVENT_TYPE, OnRoleUpgradeResult);
         UIActivityGamePanel.Hide();
@@ -516,10 +516,10 @@ public class GameRunUI : MonoBehaviour {
         //导弹的新手教学
         if(mGuidUI.tutorialType == UITutorialType.missile)
         {
-            // Setting isClickMissile keeps MissileCroesAni following the pointer until
+            // Setting isClickMissile keeps MissileCrossAni following the pointer until
             // UseMissileRelease clears the flag.
             isClickMissile = true;
-            StartCoroutine("MissileCroesAni");
+            StartCoroutine("MissileCrossAni");
             missileArea.gameObject.SetActive(true);
         }else{
             if (ltuiInterface.IsTowerTutorial) {
@@ -529,7 +529,7 @@ public class GameRunUI : MonoBehaviour {
             if(ItemManager.instance.GetItem(1300).Count > 0)
             {
                 isClickMissile = true;
-                StartCoroutine("MissileCroesAni");
+                StartCoroutine("MissileCrossAni");
                 missileArea.gameObject.SetActive(true);
                 // The missile is spent when aiming starts, not when it is released.
                 ItemManager.instance.UseItem(itemid,1);
@@ -571,7 +571,7 @@ public class GameRunUI : MonoBehaviour {
         
     }
     bool isClickMissile = false;
-    IEnumerator MissileCroesAni() {
+    IEnumerator MissileCrossAni() {
         Vector3 mousePosition;
         while (isClickMissile) {
             mousePosition = Input.mousePosition;
@@ -956,7 +956,7 @@ public class GameRunUI : MonoBehaviour {
     public void OnPickUpPetEvent(object sender, GameEvent evt ) {
     }
 
-    public void OnPicKUpPropEvent(object sender, GameEvent evt) {
+    public void OnPickUpPropEvent(object sender, GameEvent evt) {
         PickUpPropEvent gameEvent = (PickUpPropEvent)evt;
         int propId = gameEvent.propId;
         if (propId == 4) {

@@ -24,7 +24,7 @@ public class Hearts : MonoBehaviour {
     /// <summary>
     /// Works the same as UpdateHearts, with stars. The children must be named 1 to N.
     /// </summary>
-    public void UpdateStarts(int life)
+    public void UpdateStars(int life)
     {
         gameObject.SetActive(true);
         for (int i = 0; i < transform.childCount; i++)

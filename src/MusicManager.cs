@@ -80,7 +80,7 @@ public class MusicManager
     public void PlayPushJJB() { Play("PushJJB"); }
     public void PlayScrollUp() { Play("ScrollUp"); }
     public void PlayScrollDown() { Play("ScrollDown"); }
-    public void PlayerRoleSound(int roleId) { Play("Role" + roleId % 100); }
+    public void PlayRoleSound(int roleId) { Play("Role" + roleId % 100); }
     public void PlayRoleSkill(int roleIndex) { Play("RoleSkill" + roleIndex); }
     public void PlayRoleUpgrade() { Play("RoleUpgrade"); }
     public void PlayUpgradeMax() { Play("UpgradeMax"); }

@@ -188,11 +188,11 @@ public class PetChooseUI : MonoBehaviour
     /// </summary>
     private void Awake() {
         instance = this;
-        GameEventDispatcher.addListener("ItemCountChangeEvent", OnItemCoutEvent);
+        GameEventDispatcher.addListener("ItemCountChangeEvent", OnItemCountEvent);
         GameEventDispatcher.addListener("ItemUpgradeEvent", OnPetUpgradeEvent);
     }
     private void OnDestroy() {
-        GameEventDispatcher.removeListener("ItemCountChangeEvent", OnItemCoutEvent);
+        GameEventDispatcher.removeListener("ItemCountChangeEvent", OnItemCountEvent);
 
         GameEventDispatcher.removeListener("ItemUpgradeEvent", OnPetUpgradeEvent);
     }
@@ -466,7 +466,7 @@ public class PetChooseUI : MonoBehaviour
         UIManager.instance.ShowPanel("StorePanel", 0);
     }
 
-    public void OnItemCoutEvent(System.Object sender, GameEvent evt)
+    public void OnItemCountEvent(System.Object sender, GameEvent evt)
     {
         ItemCountChangeEvent e = (ItemCountChangeEvent)evt;
         int itemId = (int)e.itemId;

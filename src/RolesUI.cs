@@ -337,7 +337,7 @@ public class RolesUI : MonoBehaviour
 	public void PlayRoleMusic()
 	{
 		MusicManager.instance.StopUIMusic();
-		MusicManager.instance.PlayerRoleSound(curRoleId);
+		MusicManager.instance.PlayRoleSound(curRoleId);
 	}
 	
 	public void NextBtnClick()

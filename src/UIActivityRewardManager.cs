@@ -138,7 +138,7 @@ public class UIActivityRewardManager {
         }
     }
 
-    public DateTime GetCanRewadTime() {
+    public DateTime GetCanRewardTime() {
         return canGetRewardTime;
     }
     //最后一次领取时间
@@ -178,11 +178,11 @@ public class UIActivityRewardManager {
             if (NextRewardTime < 0) {
                 return false;
             }
-            return (instance.GetCanRewadTime().Subtract(DateTime.Now)).TotalSeconds <= 0;
+            return (instance.GetCanRewardTime().Subtract(DateTime.Now)).TotalSeconds <= 0;
         }
     }
 
-    public static void CreateDefaultAcitivityRewardCfg() {
+    public static void CreateDefaultActivityRewardCfg() {
         List<ActivityRewardItem> items = new List<ActivityRewardItem>();
         items.Add(new ActivityRewardItem());
         items.Add(new ActivityRewardItem());

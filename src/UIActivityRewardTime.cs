@@ -71,7 +71,7 @@ public class UIActivityRewardTime : MonoBehaviour {
             }
 
             System.DateTime nowTime = System.DateTime.Now;
-            System.TimeSpan ts = UIActivityRewardManager.Instance.GetCanRewadTime().Subtract(System.DateTime.Now);
+            System.TimeSpan ts = UIActivityRewardManager.Instance.GetCanRewardTime().Subtract(System.DateTime.Now);
             remainSeconds = (long)ts.TotalSeconds;
             // An elapsed deadline is clamped to zero and the server is queried again; this repeats
             // every frame while the time stays reached.

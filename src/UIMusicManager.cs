@@ -39,7 +39,7 @@ public class UIMusicManager : MonoBehaviour {
     /// <summary>
     /// Ids of 100 and above are shifted down by 100 to index roles. For example, 102 → roles[2].
     /// </summary>
-    public void PlayerRoleSound(int roleId)
+    public void PlayRoleSound(int roleId)
     {
         if (roleId >= 100)
         {

@@ -70,7 +70,7 @@ public class UIWeaponManager
         return !GetCanEvolve(GetCurWeaponId());
     }
 
-    public int GetLevelDemage(int weaponId, int level)
+    public int GetLevelDamage(int weaponId, int level)
     {
         return GetLevelConfig(weaponId, level).damage;
     }

@@ -216,7 +216,7 @@ public class UpgradeUI : MonoBehaviour
     void UpdateAttribute()
     {
         UpdateHearts();
-        UpdateStarts();
+        UpdateStars();
         UpdateNeedLabel();
         Item item = ItemManager.instance.GetItem(roleId);
         name1.text = name2.text = item.name;
@@ -280,7 +280,7 @@ public class UpgradeUI : MonoBehaviour
     void UpdateHearts()
     {
         // The heart and star rows use swapped child names, "Starts" here and "Hearts" in
-        // UpdateStarts. The next row only updates up to level 5; at level 5 it keeps its old
+        // UpdateStars. The next row only updates up to level 5; at level 5 it keeps its old
         // display.
         int curLevel = RoleManager.instance.GetRoleLevel(roleId);
         CurAttriTr.FindChild("Starts").GetComponent<Hearts>().UpdateHearts(curLevel);
@@ -291,7 +291,7 @@ public class UpgradeUI : MonoBehaviour
         }
     }
 
-    void UpdateStarts()
+    void UpdateStars()
     {
         int curLevel = RoleManager.instance.GetRoleLevel(roleId);
         CurAttriTr.FindChild("Hearts").GetComponent<Hearts>().UpdateHearts(curLevel);

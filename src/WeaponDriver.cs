@@ -18,7 +18,7 @@ public class WeaponDriver : MonoBehaviour
         gun.transform.localRotation = Quaternion.identity;
     }
 
-    public void PlayUpgeade()
+    public void PlayUpgrade()
     {
         PlayAni(weaponId);
         upgradeEffect.SetActive(true);

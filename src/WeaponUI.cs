@@ -140,7 +140,7 @@ public class WeaponUI : MonoBehaviour
     private void OnDriverUpgrade(System.Object sender, GameEvent evt)
     {
         RefreshPage();
-        weaponDriver.PlayUpgeade();
+        weaponDriver.PlayUpgrade();
         ShowSliderAni();
     }
 
@@ -355,7 +355,7 @@ if(evoLevel >= weaponManager.GetWeaponMaxEvoLevel())
     private void InitMaxAttribute()
     {
         maxLevel.text = equipItem.Level + "";
-        maxDamage.text = weaponManager.GetLevelDemage(weaponId, weaponManager.GetWeaponLevel(weaponId)) + "";
+        maxDamage.text = weaponManager.GetLevelDamage(weaponId, weaponManager.GetWeaponLevel(weaponId)) + "";
        
     }
 
@@ -368,16 +368,16 @@ if(evoLevel >= weaponManager.GetWeaponMaxEvoLevel())
 
         nowLevelLabel.mText = levelConfig.starCount+"";
         nowLevelLabel.CreateLabel();
-        nowStar.UpdateStarts(levelConfig.starCount);
+        nowStar.UpdateStars(levelConfig.starCount);
 
         maxBtnLabel.text = ButtonText.OneKeyUpgradeWeapon;
         
         nextLevelLabel.mText = (levelConfig.starCount + 1) + "";
         nextLevelLabel.CreateLabel();
-        nextStar.UpdateStarts(levelConfig.starCount + 1);
+        nextStar.UpdateStars(levelConfig.starCount + 1);
         
-        nowDemage.text = weaponManager.GetLevelDemage(weaponId, level) + "";
-        nextDamage.text = weaponManager.GetLevelDemage(weaponId, level + 1) + "";
+        nowDemage.text = weaponManager.GetLevelDamage(weaponId, level) + "";
+        nextDamage.text = weaponManager.GetLevelDamage(weaponId, level + 1) + "";
 
         Item item = weaponManager.GetLevelUpgradeItem(weaponId,level);
         PayPrice price = new PayPrice(item);

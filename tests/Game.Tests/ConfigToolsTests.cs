@@ -7,8 +7,8 @@ public class ConfigToolsTests
     public void StrToIntArryParsesCommaListsAndThrowsOnEmpty()
     {
         int[] res = null;
-        ConfigTools.StrToIntArry("1,2,30", ref res);
+        ConfigTools.StrToIntArray("1,2,30", ref res);
         Assert.Equal(new[] { 1, 2, 30 }, res);
-        Assert.Throws<FormatException>(() => ConfigTools.StrToIntArry("", ref res));
+        Assert.Throws<FormatException>(() => ConfigTools.StrToIntArray("", ref res));
     }
 }
